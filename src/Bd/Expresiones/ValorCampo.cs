@@ -1,0 +1,43 @@
+using System;
+using System.Reflection.Emit;
+
+namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
+{
+    internal class ValorCampo : IExpresion, IAsignable, IDireccionable
+    {
+        private IDireccionable enlace;
+        private Campo campo;
+
+        public System.Type Tipo
+        {
+            get;
+            private set;
+        }
+
+        public ValorCampo(IDireccionable p_enlace, Campo p_campo, System.Type p_tipo)
+        {
+            this.enlace = p_enlace;
+            this.campo = p_campo;
+            this.Tipo = p_tipo;
+        }
+
+        public void Obtener(ILGenerator p_codigo)
+        {
+            enlace.ObtenerDireccion(p_codigo);
+            p_codigo.Emit(OpCodes.Ldfld, (System.Reflection.FieldInfo)campo.builder);
+        }
+
+        public void Establecer(IExpresion p_valor, ILGenerator p_codigo)
+        {
+            enlace.ObtenerDireccion(p_codigo);
+            p_valor.Obtener(p_codigo);
+            p_codigo.Emit(OpCodes.Stfld, (System.Reflection.FieldInfo)campo.builder);
+        }
+
+        public void ObtenerDireccion(ILGenerator p_codigo)
+        {
+            enlace.Obtener(p_codigo);
+            p_codigo.Emit(OpCodes.Ldflda, (System.Reflection.FieldInfo)campo.builder);
+        }
+    }
+}

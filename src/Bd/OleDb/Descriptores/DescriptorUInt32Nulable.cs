@@ -1,0 +1,33 @@
+using Dalrazo.B2B.HtmlHelpers.Bd.Expresiones;
+using System;
+
+namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb.Descriptores
+{
+    internal class DescriptorUInt32Nulable : IDescriptorTipo
+    {
+        public Type Tipo
+        {
+            get { return typeof(UInt32); }
+        }
+
+        public Expresiones.IExpresion ComoValorNet(IExpresion p_valorBd)
+        {
+            return DescriptorNulable<UInt32>.Convertir(p_valorBd, typeof(Convert).GetMethod("ToUInt32", new[] { typeof(object) }));
+        }
+
+        public Expresiones.IExpresion ComoValorBd(IDireccionable p_valor)
+        {
+            return DescriptorNulable<UInt32>.ConvertirBd(p_valor);
+        }
+
+        public Sentencias.ISentencia InicializacionParametroBd(Expresiones.Variable p_parametroBd, IDecorable p_decorable)
+        {
+            return DescriptorTipoNumerico.InicializacionParametroBd(p_parametroBd, p_decorable, System.Data.DbType.UInt32);
+        }
+
+        public string FormatoLiteral
+        {
+            get { return "{0}"; }
+        }
+    }
+}

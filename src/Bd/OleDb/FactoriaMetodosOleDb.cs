@@ -1,0 +1,768 @@
+#region Using Directives
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.InteropServices;
+
+using Funcion;
+
+using Dalrazo.B2B.HtmlHelpers.Bd.Expresiones;
+using Dalrazo.B2B.HtmlHelpers.Bd.Sentencias;
+
+#endregion
+
+namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
+
+  internal static class FactoriaMetodosOleDb {
+
+    public static Func<Type, Config, Delegate> CrearFactoria(IDictionary<Type, IDescriptorTipo> p_tipos, string p_tipoConexion) {
+      return (p_tipoDelegado, p_config) => Crear(p_tipos, p_tipoDelegado, p_config, p_tipoConexion);
+    }
+
+    private static Delegate Crear(IDictionary<Type, IDescriptorTipo> p_tipos, Type p_tipoDelegado, Config p_config, string p_tipoConexion) {
+
+      var v_metodo = p_tipoDelegado.GetMethod("Invoke");
+      var v_atributo = p_tipoDelegado.GetCustomAttributes(typeof(NombreAttribute), false)
+                                     .Cast<NombreAttribute>()
+                                     .SingleOrDefault();
+      var v_nombreFuncion = v_atributo != null
+                            ? v_atributo.Nombre
+                            : p_tipoDelegado.Name;
+      var v_tipoResultado = v_metodo.ReturnType;
+      var v_parametros = v_metodo.GetParameters();
+
+      MetodoDinamico v_metodoDinamico;
+      if (v_tipoResultado.IsGenericType && v_tipoResultado.GetGenericTypeDefinition() == typeof(IEnumerable<>)) {
+        v_metodoDinamico = CrearMetodoEnumerable(p_tipos, v_nombreFuncion, p_tipoDelegado, v_metodo, v_tipoResultado, v_parametros, p_config);
+      } else {
+        v_metodoDinamico = CrearMetodoNonQuery(p_tipos, v_nombreFuncion, v_metodo, v_parametros, p_config);
+      }
+
+      var v_delegado = v_metodoDinamico.GenerarDelegado(p_tipoDelegado);
+
+      return v_delegado;
+    }
+
+
+    public static Func<Type, Config, Delegate> CrearFactoriaSql(IDictionary<Type, IDescriptorTipo> p_tipos, string p_tipoConexion) {
+      return (p_tipoDelegado, p_config) => CrearSql(p_tipos, p_tipoDelegado, p_config, p_tipoConexion);
+    }
+
+    private static Delegate CrearSql(IDictionary<Type, IDescriptorTipo> p_tipos, Type p_tipoDelegado, Config p_config, string p_tipoConexion) {
+
+      var v_metodo = p_tipoDelegado.GetMethod("Invoke");
+
+      var v_tipoResultado = v_metodo.ReturnType;
+      var v_parametros = v_metodo.GetParameters();
+
+      MetodoDinamico v_metodoDinamico;
+      if (v_tipoResultado.IsGenericType && v_tipoResultado.GetGenericTypeDefinition() == typeof(IEnumerable<>)) {
+        v_metodoDinamico = CrearMetodoEnumerableSql(p_tipos, p_tipoDelegado, v_metodo, v_tipoResultado, v_parametros, p_config);
+      } else {
+        throw new NotImplementedException();
+      }
+
+      var v_delegado = v_metodoDinamico.GenerarDelegado(p_tipoDelegado);
+
+      return v_delegado;
+    }
+
+    private static IDescriptorTipo ObtenerDescriptor(IDictionary<Type, IDescriptorTipo> p_tipos, Type p_tipo) {
+      if(p_tipo.IsByRef) {
+        p_tipo = p_tipo.GetElementType();
+      }
+      var v_descriptor = p_tipos[p_tipo];
+      return v_descriptor;
+    }
+
+    private static MetodoDinamico CrearMetodoEnumerable(IDictionary<Type, IDescriptorTipo> p_tipos,
+                                                        string p_nombreFuncion,
+                                                        Type p_tipoDelegado,
+                                                        MethodInfo p_especificacionMetodo,
+                                                        Type p_tipoResultado,
+                                                        ParameterInfo[] p_parametros,
+                                                        Config p_config) {
+
+      var v_ensamblado = new Ensamblado(p_tipoDelegado.Name + "_Ensamblado", AssemblyBuilderAccess.Run);
+
+      var v_modulo = v_ensamblado.DefinirModulo(p_tipoDelegado.Name + "_Modulo");
+      MetodoDinamico v_metodoDinamico = null;
+      CrearTipoElemento(v_modulo, p_tipoDelegado, p_tipoResultado, p_config,
+                        p_tipoElemento => CrearTipoEnumerador(p_tipos, v_modulo, p_nombreFuncion, p_tipoDelegado, p_parametros, p_tipoResultado, p_tipoElemento, p_config,
+                                                              p_tipoEnumerador => {
+                                                                                    var v_parametroTransaccion = new ParametroTransaccion();
+                                                                                    var v_parametros           = new[] {v_parametroTransaccion}.Cast<IParametro>()
+                                                                                                                                               .Concat(p_especificacionMetodo.GetParameters()
+                                                                                                                                                                             .Skip(1)
+                                                                                                                                                                             .Select(p_info => Expresion.Parametro(p_info)))
+                                                                                                                                               .ToArray();
+
+                                                                                    v_metodoDinamico = new MetodoDinamico(p_especificacionMetodo,
+                                                                                                                          p_this => Sentencia.Return(Expresion.Instancia(p_tipoEnumerador, v_parametros)));
+                                                                                  }));
+
+      v_ensamblado.Generar();
+
+      return v_metodoDinamico;
+    }
+
+    private static void CrearTipoEnumerador(IDictionary<Type, IDescriptorTipo> p_tipos,
+                                            Modulo p_modulo,
+                                            string p_nombreFuncion,
+                                            Type p_tipoDelegado,
+                                            ParameterInfo[] p_parametros,
+                                            Type p_tipoResultado,
+                                            Type p_tipoElemento,
+                                            Config p_config,
+                                            Action<Type> p_callback) {
+
+      var v_tipoenumeradorGenerico = typeof(IEnumerator<>).MakeGenericType(p_tipoResultado.GetGenericArguments());
+      var v_tipoColeccionGenerica = typeof(IEnumerable<>).MakeGenericType(p_tipoResultado.GetGenericArguments());
+      var v_interfaces = new[] {v_tipoenumeradorGenerico, typeof(IEnumerator), v_tipoColeccionGenerica, typeof(IEnumerable), typeof(IDisposable)};
+      var v_enumerador = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Enumerador", 
+                                              TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.AutoClass, 
+                                              typeof(object), 
+                                              v_interfaces, 
+                                              p_callback);
+
+      var v_campos = p_parametros.Select(p_parametro => v_enumerador.DefinirCampo(p_parametro.Name + "_", p_parametro.ParameterType, FieldAttributes.Private))
+                                 .ToArray();
+      var v_estado = v_enumerador.DefinirCampo("estado_", typeof(int), FieldAttributes.Private);
+
+      var v_tipoCurrents = p_tipoResultado.GetGenericArguments()[0];
+      var v_current = v_enumerador.DefinirCampo("current_", v_tipoCurrents, FieldAttributes.Private);
+
+      var v_comando = v_enumerador.DefinirCampo("command_", typeof(IDbCommand), FieldAttributes.Private);
+      var v_dataReader = v_enumerador.DefinirCampo("dataReader_", typeof(IDataReader), FieldAttributes.Private);
+
+      var v_constructor = new Constructor(MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.HideBySig,
+                                          CallingConventions.Standard,
+                                          v_enumerador.builder,
+                                          p_parametros.Select(p_parametro => p_parametro.ParameterType).ToArray(),
+                                          p_this => Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Nop(),
+
+                                                                                                                                                    p_parametros.Zip(v_campos, 
+                                                                                                                                                                     (p_parametro, p_campo) => Sentencia.Asignacion(Expresion.Campo(p_this, p_campo), Expresion.Parametro(p_parametro, p_parametro.Position + 1)))),
+
+                                                                                                                                      Sentencia.Asignacion(Expresion.Campo(p_this, v_estado), Expresion.Entero(0))),
+
+                                                                                                              Sentencia.Asignacion(Expresion.Campo(p_this, v_current), Expresion.Nulo)),
+
+                                                                                    Sentencia.Asignacion(Expresion.Campo(p_this, v_comando), Expresion.Nulo)),
+
+                                                                        Sentencia.Asignacion(Expresion.Campo(p_this, v_dataReader), Expresion.Nulo)),
+
+                                                                Sentencia.Return()));
+      v_enumerador.Insertar(v_constructor);
+
+      v_enumerador.Insertar(new Propiedad("Current",
+                                          System.Reflection.PropertyAttributes.None,
+                                          new Metodo("get_Current",
+                                                     MethodAttributes.Private | MethodAttributes.SpecialName | MethodAttributes.HideBySig | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.VtableLayoutMask,
+                                                     typeof(object),
+                                                     DefinicionParametroMetodo.ParametrosVacios,
+                                                     p_this => Sentencia.Return(Expresion.Campo(p_this, v_current)))
+                                              .Sobrecarga(typeof(IEnumerator).GetProperty("Current").GetGetMethod())));
+
+      v_enumerador.Insertar(new Metodo("Reset",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       typeof(void),
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => Sentencia.Luego(Sentencia.Throw(typeof(NotSupportedException)),
+                                                                 Sentencia.Return())));
+
+      v_enumerador.Insertar(new Propiedad("Current",
+                                          System.Reflection.PropertyAttributes.None,
+                                          new Metodo("get_Current",
+                                                     MethodAttributes.Private | MethodAttributes.SpecialName | MethodAttributes.HideBySig | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.VtableLayoutMask,
+                                                     v_tipoCurrents,
+                                                     DefinicionParametroMetodo.ParametrosVacios,
+                                                     p_this => Sentencia.Return(Expresion.Campo(p_this, v_current)))
+                                              .Sobrecarga(v_tipoenumeradorGenerico.GetProperty("Current").GetGetMethod())));
+
+      CrearMetodo__IEnumerator_MoveNext(p_tipos, p_nombreFuncion, p_tipoResultado, p_parametros, p_tipoElemento, v_enumerador, v_campos, v_estado, v_current, v_comando, v_dataReader, p_config);
+
+      v_enumerador.Insertar(new Metodo("GetEnumerator",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       typeof(IEnumerator),
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => Sentencia.Luego(Sentencia.Throw(typeof(NotSupportedException)),
+                                                                 Sentencia.Return())));
+
+      v_enumerador.Insertar(new Metodo("GetEnumerator",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       v_tipoenumeradorGenerico,
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => Sentencia.Return(Expresion.Instancia(v_constructor,
+                                                                                      v_campos.Select(p_campo => Expresion.Campo(p_this, p_campo)).ToArray())))
+                                              .Sobrecarga(v_tipoColeccionGenerica.GetMethod("GetEnumerator")));
+
+      v_enumerador.Insertar(new Metodo("Dispose",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       typeof(void),
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Si(Expresion.No(Expresion.Igual(Expresion.Campo(p_this, v_dataReader), Expresion.Nulo)),
+                                                                                                              Sentencia.Luego(Sentencia.Llamada(Expresion.Campo(p_this, v_dataReader), "Dispose", typeof(IDisposable)),
+                                                                                                                              Sentencia.Asignacion(Expresion.Campo(p_this, v_dataReader), Expresion.Nulo))),
+                                                                                                 Sentencia.Si(Expresion.No(Expresion.Igual(Expresion.Campo(p_this, v_comando), Expresion.Nulo)),
+                                                                                                              Sentencia.Luego(Sentencia.Llamada(Expresion.Campo(p_this, v_comando), "Dispose", typeof(IDisposable)),
+                                                                                                                              Sentencia.Asignacion(Expresion.Campo(p_this, v_comando), Expresion.Nulo)))),
+                                                                                 Sentencia.Llamada("WriteLine", typeof(Trace), Expresion.Texto("<<< " + p_nombreFuncion + "()"))),
+                                                                 Sentencia.Return())));
+    }
+
+    private static void CrearMetodo__IEnumerator_MoveNext(IDictionary<Type, IDescriptorTipo> p_tipos,
+                                                          string p_nombreFuncion,
+                                                          Type p_tipoResultado,
+                                                          ParameterInfo[] p_parametros,
+                                                          Type p_tipoElemento,
+                                                          Tipo p_enumerador,
+                                                          Campo[] p_campos,
+                                                          Campo p_estado,
+                                                          Campo p_current,
+                                                          Campo p_comando,
+                                                          Campo p_dataReader,
+                                                          Config p_config) {
+
+      var v_comando = new Variable(typeof(IDbCommand));
+      var v_transaccion = new Variable(typeof(IDbTransaction));
+      var v_coleccionParametros = new Variable(typeof(IDataParameterCollection));
+      var v_crono = new Variable(typeof(Stopwatch));
+      var v_propiedades = p_tipoResultado.GetGenericArguments()
+                                         .SelectMany(p_interfazElemento => p_interfazElemento.GetProperties())
+                                         .ToArray();
+      var v_dataReader = new Variable(typeof(IDataReader));
+      var v_parametros = p_parametros.Skip(1)
+                                     .Zip(p_campos.Skip(1), (p_parametro, p_campo) => new {
+                                                                                            Parametro       = p_parametro,
+                                                                                            Campo           = p_campo,
+                                                                                            ParametroBd     = new Variable(typeof(IDataParameter)),
+                                                                                            DescriptorTipo  = ObtenerDescriptor(p_tipos, p_parametro.ParameterType)
+                                                                                          })
+                                     .ToArray();
+      var v_propiedades_ = v_propiedades.Select((p_propiedad, p_indice) => new {
+                                                                                  DescriptorTipo = ObtenerDescriptor(p_tipos, p_propiedad.PropertyType),
+                                                                                  Posicion = p_indice
+                                                                                })
+                                        .ToArray();
+      var v_resultado = new Variable(typeof(bool));
+
+      p_enumerador.Insertar(new Metodo("MoveNext",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       typeof(bool),
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => {
+                                         var v_preparacion = Sentencia.LuegoSi(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(
+                                                                                 Sentencia.Asignacion(v_transaccion, Expresion.Campo(p_this, p_campos[0])),
+                                                                                 Sentencia.Asignacion(v_comando, Expresion.Llamada(Expresion.Propiedad(v_transaccion, "Connection", typeof(IDbTransaction)), "CreateCommand", typeof(IDbConnection)))),
+                                                                                 Sentencia.Asignacion(Expresion.Propiedad(v_comando, "Connection", typeof(IDbCommand)), Expresion.Propiedad(v_transaccion, "Connection", typeof(IDbTransaction)))),
+                                                                                 Sentencia.Asignacion(Expresion.Propiedad(v_comando, "Transaction", typeof(IDbCommand)), v_transaccion)),
+                                                                                 Sentencia.Asignacion(Expresion.Propiedad(v_comando, "CommandType", typeof(IDbCommand)), Expresion.Entero((int)CommandType.StoredProcedure))),
+                                                                                 Sentencia.Asignacion(Expresion.Propiedad(v_comando, "CommandText", typeof(IDbCommand)), Expresion.Texto(p_nombreFuncion))),
+                                                                                 Sentencia.Asignacion(v_coleccionParametros, Expresion.Propiedad(v_comando, "Parameters", typeof(IDbCommand)))),
+                                                                                 v_parametros.Select(p_parametro =>
+                                                                                                       Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Asignacion(p_parametro.ParametroBd, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand))),
+                                                                                                                                                       Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), p_parametro.ParametroBd)),
+                                                                                                                                       p_parametro.DescriptorTipo.InicializacionParametroBd(p_parametro.ParametroBd, p_parametro.Parametro)),
+                                                                                                                       Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd, "Value", typeof(IDataParameter)),
+                                                                                                                                            p_parametro.DescriptorTipo.ComoValorBd(Expresion.Campo(p_this, p_parametro.Campo)))))),
+                                                                                 Sentencia.Asignacion(Expresion.Campo(p_this, p_comando), v_comando)),
+                                                                               p_parametros.Skip(1).Any(),
+                                                                               () => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                                       Expresion.Llamada("Format", typeof(string),
+                                                                                                                         Expresion.Propiedad("InvariantCulture", typeof(CultureInfo)),
+                                                                                                                         Expresion.Texto(">>> " + p_nombreFuncion + "(" + p_parametros.Skip(1)
+                                                                                                                                                                                      .Select((p_parametro, p_indice) => p_parametro.IsDefined(typeof(OutAttribute), false)
+                                                                                                                                                                                                                         ? p_parametro.Name
+                                                                                                                                                                                                                         : String.Format(ObtenerDescriptor(p_tipos, p_parametro.ParameterType).FormatoLiteral, "{" + p_indice + "}"))
+                                                                                                                                                                                      .Aggregate((p_acumulado, p_texto) => p_acumulado + ", " + p_texto) + ")"),
+                                                                                                                         Expresion.Array<object>(p_campos.Skip(1)
+                                                                                                                                                         .Select(p_campo => Expresion.ComoReferencia(Expresion.Campo(p_this, p_campo)))
+                                                                                                                                                         .ToArray()))));
+
+                                         var v_inicio = Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.LuegoSi(Sentencia.LuegoSi(v_preparacion,
+                                                                                                                                            !p_parametros.Skip(1).Any(),
+                                                                                                                                            () => Sentencia.Llamada("WriteLine", typeof(Trace), Expresion.Texto(">>> " + p_nombreFuncion + "()"))),
+                                                                                                                          !p_config.Traza,
+                                                                                                                          () => Sentencia.Llamada("WriteLine", typeof(Trace), Expresion.Texto(">>> Sin trazas"))),
+                                                                                                        Sentencia.Asignacion(v_dataReader, Expresion.Llamada(v_comando, "ExecuteReader", typeof(IDbCommand)))),
+                                                                                        Sentencia.Asignacion(Expresion.Campo(p_this, p_dataReader), v_dataReader)),
+                                                                        Sentencia.Asignacion(v_crono, Expresion.Llamada("StartNew", typeof(Stopwatch))));
+
+                                         var v_cabecera = Sentencia.LuegoSi(v_inicio,
+                                                                            p_config.Traza,
+                                                                            () => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                                    Expresion.Texto("    " + v_propiedades.Select(p_propiedad => p_propiedad.Name)
+                                                                                                                                          .Aggregate((p_acumulado, p_texto) => p_acumulado + "\t" + p_texto))));
+
+                                         var v_lectura = Sentencia.Luego(Sentencia.Luego(Sentencia.Si(Expresion.Igual(Expresion.Campo(p_this, p_estado), Expresion.Entero(0)),
+                                                                                                      Sentencia.Luego(Sentencia.LuegoSi(v_cabecera,
+                                                                                                                                        p_config.Traza,
+                                                                                                                                        () => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                                                                                                Expresion.Texto("    " + v_propiedades.Select(p_propiedad => new String('-', p_propiedad.Name.Length))
+                                                                                                                                                                                                      .Aggregate((p_acumulado, p_texto) => p_acumulado + "\t" + p_texto)))),
+                                                                                                                      Sentencia.Asignacion(Expresion.Campo(p_this, p_estado), Expresion.Entero(1))),
+                                                                                                      Sentencia.Luego(Sentencia.Asignacion(v_comando, Expresion.Campo(p_this, p_comando)),
+                                                                                                                      Sentencia.Asignacion(v_dataReader, Expresion.Campo(p_this, p_dataReader)))),
+                                                                                         Sentencia.Asignacion(v_resultado, Expresion.Llamada(Expresion.Campo(p_this, p_dataReader), "Read", typeof(IDataReader)))),
+                                                                         Sentencia.Si(Expresion.No(v_resultado), Sentencia.Return(Expresion.Entero(0))));
+
+                                         return Sentencia.Luego(Sentencia.Luego(Sentencia.LuegoSi(v_lectura,
+                                                                                                  p_config.Traza,
+                                                                                                  () => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                                                          Expresion.Llamada("Format", typeof(string),
+                                                                                                                                            Expresion.Propiedad("InvariantCulture", typeof(CultureInfo)),
+                                                                                                                                            Expresion.Texto("    " + v_propiedades.Select((p_propiedad, p_indice) => "{" + p_indice + "}")
+                                                                                                                                                                                  .Aggregate((p_acumulado, p_texto) => p_acumulado + "\t" + p_texto)),
+                                                                                                                                            Expresion.Array<object>(v_propiedades.Select((p_propiedad, p_indice) => Expresion.Llamada(v_dataReader, "get_Item", typeof(IDataRecord), Expresion.Entero(p_indice)))
+                                                                                                                                                                                 .ToArray())))),
+                                                                                Sentencia.Asignacion(Expresion.Campo(p_this, p_current),
+                                                                                                     Expresion.Instancia(p_tipoElemento,
+                                                                                                                         v_propiedades_.Select(p_propiedad => Expresion.ComoValorNet(Expresion.Llamada(v_dataReader, "get_Item", typeof(IDataRecord), Expresion.Entero(p_propiedad.Posicion)), p_propiedad.DescriptorTipo))
+                                                                                                                                       .ToArray()))),
+                                                                Sentencia.Return(Expresion.Entero(1)));
+                                       }));
+    }
+
+    private static void CrearTipoElemento(Modulo p_modulo, 
+                                          Type p_tipoDelegado,
+                                          Type p_tipoResultado,
+                                          Config p_config,
+                                          Action<Type> p_callback) {
+
+      var v_tipoType_ArgumentsColeccion = p_tipoResultado.GetGenericArguments();
+
+      var v_tipo = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Item",
+                                        TypeAttributes.Sealed,
+                                        typeof(object),
+                                        v_tipoType_ArgumentsColeccion,
+                                        p_callback);
+
+      var v_propiedades = v_tipoType_ArgumentsColeccion.SelectMany(p_tipoElemento => p_tipoElemento.GetProperties())
+                                                       .ToArray();
+
+      var v_campos = v_propiedades.Select(p_propiedad => v_tipo.DefinirCampo("_" + p_propiedad.Name, 
+                                                                              p_propiedad.PropertyType, 
+                                                                              FieldAttributes.Private))
+                                  .ToArray();
+
+      v_tipo.Insertar(new Constructor(MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.HideBySig | MethodAttributes.SpecialName | MethodAttributes.RTSpecialName,
+                                      CallingConventions.HasThis,
+                                      v_tipo.builder, 
+                                      v_propiedades.Select(p_propiedad => p_propiedad.PropertyType).ToArray(),
+                                      p_this => Sentencia.Luego(Sentencia.Luego(Sentencia.Nop(), 
+                                                                                v_campos.Select((p_campo, p_indice) => new {
+                                                                                                                             Parametro = Expresion.Parametro(p_indice + 1, p_campo.Nombre, p_campo.Tipo, Direccion.Entrada),
+                                                                                                                             Campo = Expresion.Campo(p_this, p_campo)
+                                                                                                                           })
+                                                                                         .Select(p_par => Sentencia.Asignacion(p_par.Campo, p_par.Parametro))),
+                                                                Sentencia.Return())));
+
+      v_tipo.Insertar(v_propiedades.Zip(v_campos, (p_info, p_campo) => new {
+                                                                             InfoPropiedad = p_info, 
+                                                                             Campo         = p_campo 
+                                                                           })
+                                   .Select(p_par => new Propiedad(p_par.InfoPropiedad.Name, 
+                                                                  System.Reflection.PropertyAttributes.None,
+                                                                  new Metodo("get_" + p_par.InfoPropiedad.Name,
+                                                                             MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig | MethodAttributes.SpecialName,
+                                                                             p_par.Campo.Tipo,
+                                                                             DefinicionParametroMetodo.ParametrosVacios,
+                                                                             p_this => Sentencia.Return(Expresion.Campo(p_this, p_par.Campo))))));
+    }
+
+    private static MetodoDinamico CrearMetodoEnumerableSql(IDictionary<Type, IDescriptorTipo> p_tipos,
+                                                            Type p_tipoDelegado,
+                                                            MethodInfo p_especificacionMetodo,
+                                                            Type p_tipoResultado,
+                                                            ParameterInfo[] p_parametros,
+                                                            Config p_config) {
+
+      if (p_parametros.Length<2)
+        throw new InvalidOperationException("No puede crearse función si no tiene al menos los parámetros transacción y sql de tipo IDbTransaction y string respectivamente");
+
+      var v_nombreFuncion = String.Format("{0}_Sql", p_tipoDelegado.Name);
+      var v_ensamblado = new Ensamblado(p_tipoDelegado.Name + "_Ensamblado", AssemblyBuilderAccess.Run);
+
+      var v_modulo = v_ensamblado.DefinirModulo(p_tipoDelegado.Name + "_Modulo");
+      MetodoDinamico v_metodoDinamico = null;
+      CrearTipoElemento(v_modulo, p_tipoDelegado, p_tipoResultado, p_config,
+                        p_tipoElemento => CrearTipoEnumeradorSql(p_tipos, v_modulo, v_nombreFuncion, p_tipoDelegado, p_parametros, p_tipoResultado, p_tipoElemento,
+                                                                p_tipoEnumerador => {
+                                                                                      var v_parametroTransaccion = new ParametroTransaccion();
+                                                                                      var v_parametros           = new[] {v_parametroTransaccion}.Cast<IParametro>()
+                                                                                                                                                 .Concat(p_especificacionMetodo.GetParameters()
+                                                                                                                                                                               .Skip(1)
+                                                                                                                                                                               .Select(p_info => Expresion.Parametro(p_info)))
+                                                                                                                                                 .ToArray();
+
+                                                                                      v_metodoDinamico = new MetodoDinamico(p_especificacionMetodo,
+                                                                                                                            p_this => Sentencia.Return(Expresion.Instancia(p_tipoEnumerador, v_parametros)));
+                                                                                    }));
+
+      v_ensamblado.Generar();
+
+      return v_metodoDinamico;
+    }
+
+    private static void CrearTipoEnumeradorSql(IDictionary<Type, IDescriptorTipo> p_tipos,
+                                                Modulo p_modulo,
+                                                string p_nombreFuncion,
+                                                Type p_tipoDelegado,
+                                                ParameterInfo[] p_parametros,
+                                                Type p_tipoResultado,
+                                                Type p_tipoElemento,
+                                                Action<Type> p_callback) {
+
+      var v_tipoenumeradorGenerico = typeof(IEnumerator<>).MakeGenericType(p_tipoResultado.GetGenericArguments());
+      var v_tipoColeccionGenerica = typeof(IEnumerable<>).MakeGenericType(p_tipoResultado.GetGenericArguments());
+      var v_interfaces = new[] {v_tipoenumeradorGenerico, typeof(IEnumerator), v_tipoColeccionGenerica, typeof(IEnumerable), typeof(IDisposable)};
+      var v_enumerador = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Enumerador",
+                                              TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.AutoClass,
+                                              typeof(object),
+                                              v_interfaces,
+                                              p_callback);
+
+      var v_campos = p_parametros.Select(p_parametro => v_enumerador.DefinirCampo(p_parametro.Name + "_", p_parametro.ParameterType, FieldAttributes.Private))
+                                 .ToArray();
+      var v_estado = v_enumerador.DefinirCampo("estado_", typeof(int), FieldAttributes.Private);
+
+      var v_tipoCurrents = p_tipoResultado.GetGenericArguments()[0];
+      var v_current = v_enumerador.DefinirCampo("current_", v_tipoCurrents, FieldAttributes.Private);
+
+      var v_comando = v_enumerador.DefinirCampo("command_", typeof(IDbCommand), FieldAttributes.Private);
+      var v_dataReader = v_enumerador.DefinirCampo("dataReader_", typeof(IDataReader), FieldAttributes.Private);
+
+      var v_constructor = new Constructor(MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.HideBySig,
+                                          CallingConventions.Standard,
+                                          v_enumerador.builder,
+                                          p_parametros.Select(p_parametro => p_parametro.ParameterType).ToArray(),
+                                          p_this => Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Nop(),
+
+                                                                                                                                                    p_parametros.Zip(v_campos, 
+                                                                                                                                                                                (p_parametro, p_campo) => Sentencia.Asignacion(Expresion.Campo(p_this, p_campo), Expresion.Parametro(p_parametro, p_parametro.Position + 1)))),
+
+                                                                                                                                      Sentencia.Asignacion(Expresion.Campo(p_this, v_estado), Expresion.Entero(0))),
+                                                                                                              
+                                                                                                              Sentencia.Asignacion(Expresion.Campo(p_this, v_current), Expresion.Nulo)),
+
+                                                                                    Sentencia.Asignacion(Expresion.Campo(p_this, v_comando), Expresion.Nulo)),
+
+                                                                        Sentencia.Asignacion(Expresion.Campo(p_this, v_dataReader), Expresion.Nulo)),
+
+                                                                Sentencia.Return()));
+      v_enumerador.Insertar(v_constructor);
+
+      v_enumerador.Insertar(new Propiedad("Current",
+                                          System.Reflection.PropertyAttributes.None,
+                                          new Metodo("get_Current",
+                                                     MethodAttributes.Private | MethodAttributes.SpecialName | MethodAttributes.HideBySig | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.VtableLayoutMask,
+                                                     typeof(object),
+                                                     DefinicionParametroMetodo.ParametrosVacios,
+                                                     p_this => Sentencia.Return(Expresion.Campo(p_this, v_current)))
+                                              .Sobrecarga(typeof(IEnumerator).GetProperty("Current").GetGetMethod())));
+
+      v_enumerador.Insertar(new Metodo("Reset",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       typeof(void),
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => Sentencia.Luego(Sentencia.Throw(typeof(NotSupportedException)),
+                                                                 Sentencia.Return())));
+
+      v_enumerador.Insertar(new Propiedad("Current",
+                                          System.Reflection.PropertyAttributes.None,
+                                          new Metodo("get_Current",
+                                                     MethodAttributes.Private | MethodAttributes.SpecialName | MethodAttributes.HideBySig | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.VtableLayoutMask,
+                                                     v_tipoCurrents,
+                                                     DefinicionParametroMetodo.ParametrosVacios,
+                                                     p_this => Sentencia.Return(Expresion.Campo(p_this, v_current)))
+                                              .Sobrecarga(v_tipoenumeradorGenerico.GetProperty("Current").GetGetMethod())));
+
+      CrearMetodo__IEnumerator_MoveNextSql(p_tipos, p_nombreFuncion, p_tipoResultado, p_parametros, p_tipoElemento, v_enumerador, v_campos, v_estado, v_current, v_comando, v_dataReader);
+
+      v_enumerador.Insertar(new Metodo("GetEnumerator",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       typeof(IEnumerator),
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => Sentencia.Luego(Sentencia.Throw(typeof(NotSupportedException)),
+                                                                 Sentencia.Return())));
+
+      v_enumerador.Insertar(new Metodo("GetEnumerator",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       v_tipoenumeradorGenerico,
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => Sentencia.Return(Expresion.Instancia(v_constructor,
+                                                                                      v_campos.Select(p_campo => Expresion.Campo(p_this, p_campo)).ToArray())))
+                                              .Sobrecarga(v_tipoColeccionGenerica.GetMethod("GetEnumerator")));
+
+      v_enumerador.Insertar(new Metodo("Dispose",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       typeof(void),
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Si(Expresion.No(Expresion.Igual(Expresion.Campo(p_this, v_dataReader), Expresion.Nulo)),
+                                                                                                              Sentencia.Luego(Sentencia.Llamada(Expresion.Campo(p_this, v_dataReader), "Dispose", typeof(IDisposable)),
+                                                                                                                              Sentencia.Asignacion(Expresion.Campo(p_this, v_dataReader), Expresion.Nulo))),
+                                                                                                 Sentencia.Si(Expresion.No(Expresion.Igual(Expresion.Campo(p_this, v_comando), Expresion.Nulo)),
+                                                                                                              Sentencia.Luego(Sentencia.Llamada(Expresion.Campo(p_this, v_comando), "Dispose", typeof(IDisposable)),
+                                                                                                                              Sentencia.Asignacion(Expresion.Campo(p_this, v_comando), Expresion.Nulo)))),
+                                                                                 Sentencia.Llamada("WriteLine", typeof(Trace), Expresion.Texto("<<< " + p_nombreFuncion + "()"))),
+                                                                 Sentencia.Return())));
+    }
+
+    private static void CrearMetodo__IEnumerator_MoveNextSql(IDictionary<Type, IDescriptorTipo> p_tipos,
+                                                              string p_nombreFuncion,
+                                                              Type p_tipoResultado,
+                                                              ParameterInfo[] p_parametros,
+                                                              Type p_tipoElemento,
+                                                              Tipo p_enumerador,
+                                                              Campo[] p_campos,
+                                                              Campo p_estado,
+                                                              Campo p_current,
+                                                              Campo p_comando,
+                                                              Campo p_dataReader) {
+
+      var v_comando = new Variable(typeof(IDbCommand));
+      var v_transaccion = new Variable(typeof(IDbTransaction));
+      var v_sql = new Variable(typeof(string));
+      var v_coleccionParametros = new Variable(typeof(IDataParameterCollection));
+      var v_crono = new Variable(typeof(Stopwatch));
+      var v_propiedades = p_tipoResultado.GetGenericArguments()
+                                          .SelectMany(p_interfazElemento => p_interfazElemento.GetProperties())
+                                          .ToArray();
+      var v_dataReader = new Variable(typeof(IDataReader));
+      var v_parametros = p_parametros.Skip(1)
+                                      .Zip(p_campos.Skip(1), 
+                                            (p_parametro, p_campo) => new {
+                                                                           Parametro       = p_parametro,
+                                                                           Campo           = p_campo,
+                                                                           ParametroBd     = new Variable(typeof(IDataParameter)),
+                                                                           DescriptorTipo  = ObtenerDescriptor(p_tipos, p_parametro.ParameterType)
+                                                                          })
+                                      .ToArray();
+      var v_resultado = new Variable(typeof(bool));
+
+      p_enumerador.Insertar(new Metodo("MoveNext",
+                                       MethodAttributes.Family | MethodAttributes.FamANDAssem | MethodAttributes.Virtual | MethodAttributes.Final | MethodAttributes.VtableLayoutMask | MethodAttributes.HideBySig,
+                                       typeof(bool),
+                                       DefinicionParametroMetodo.ParametrosVacios,
+                                       p_this => {
+                                         var v_apertura = Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(
+                                                            Sentencia.LuegoSi(Sentencia.LuegoSi(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(
+                                                                                                  Sentencia.Asignacion(v_transaccion, Expresion.Campo(p_this, p_campos[0])),
+                                                                                                  Sentencia.Asignacion(v_sql, Expresion.Campo(p_this, p_campos[1]))),
+                                                                                                  Sentencia.Asignacion(v_comando, Expresion.Llamada(Expresion.Propiedad(v_transaccion, "Connection", typeof(IDbTransaction)), "CreateCommand", typeof(IDbConnection)))),
+                                                                                                  Sentencia.Asignacion(Expresion.Propiedad(v_comando, "Connection", typeof(IDbCommand)), Expresion.Propiedad(v_transaccion, "Connection", typeof(IDbTransaction)))),
+                                                                                                  Sentencia.Asignacion(Expresion.Propiedad(v_comando, "Transaction", typeof(IDbCommand)), v_transaccion)),
+                                                                                                  Sentencia.Asignacion(Expresion.Propiedad(v_comando, "CommandType", typeof(IDbCommand)), Expresion.Entero((int)CommandType.Text))),
+                                                                                                  Sentencia.Asignacion(Expresion.Propiedad(v_comando, "CommandText", typeof(IDbCommand)), v_sql)),
+                                                                                                  Sentencia.Asignacion(v_coleccionParametros, Expresion.Propiedad(v_comando, "Parameters", typeof(IDbCommand)))),
+                                                                                                  v_parametros.Skip(1)
+                                                                                                              .Select(p_parametro =>
+                                                                                                                        Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Asignacion(p_parametro.ParametroBd, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand))),
+                                                                                                                                                                                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), p_parametro.ParametroBd)),
+                                                                                                                                                                        Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd, "ParameterName", typeof(IDataParameter)), Expresion.Texto(p_parametro.Parametro.Name))),
+                                                                                                                                                        p_parametro.DescriptorTipo.InicializacionParametroBd(p_parametro.ParametroBd, p_parametro.Parametro)),
+                                                                                                                                        Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd, "Value", typeof(IDataParameter)),
+                                                                                                                                                             p_parametro.DescriptorTipo.ComoValorBd(Expresion.Campo(p_this, p_parametro.Campo)))))),
+                                                                                                  Sentencia.Llamada("ConvertNamedParametersToPositionalParameters", typeof(OleDbCommandExtensions), v_comando)),
+                                                                                                  Sentencia.Asignacion(Expresion.Campo(p_this, p_comando), v_comando)),
+                                                                                                p_parametros.Skip(1).Any(),
+                                                                                                () => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                                                        Expresion.Llamada("Format", typeof(string),
+                                                                                                                                          Expresion.Propiedad("InvariantCulture", typeof(CultureInfo)),
+                                                                                                                                          Expresion.Texto(">>> " + p_nombreFuncion + "(" + p_parametros.Skip(1)
+                                                                                                                                                                                                       .Select((p_parametro, p_indice) => p_parametro.IsDefined(typeof(OutAttribute), false)
+                                                                                                                                                                                                                                          ? p_parametro.Name
+                                                                                                                                                                                                                                          : String.Format(ObtenerDescriptor(p_tipos, p_parametro.ParameterType).FormatoLiteral, "{" + p_indice + "}"))
+                                                                                                                                                                                                       .Aggregate((p_acumulado, p_texto) => p_acumulado + ", " + p_texto) + ")"),
+                                                                                                                                          Expresion.Array<object>(p_campos.Skip(1)
+                                                                                                                                                                          .Select(p_campo => Expresion.ComoReferencia(Expresion.Campo(p_this, p_campo)))
+                                                                                                                                                                          .ToArray())))),
+                                                                              !p_parametros.Skip(1).Any(),
+                                                                              () => Sentencia.Llamada("WriteLine", typeof(Trace), Expresion.Texto(">>> " + p_nombreFuncion + "()"))),
+                                                            Sentencia.Asignacion(v_dataReader, Expresion.Llamada(v_comando, "ExecuteReader", typeof(IDbCommand)))),
+                                                            Sentencia.Asignacion(Expresion.Campo(p_this, p_dataReader), v_dataReader)),
+                                                            Sentencia.Asignacion(v_crono, Expresion.Llamada("StartNew", typeof(Stopwatch)))),
+                                                            Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                              Expresion.Texto("    " + v_propiedades.Select(p_propiedad => p_propiedad.Name)
+                                                                                                                    .Aggregate((p_acumulado, p_texto) => p_acumulado + "\t" + p_texto)))),
+                                                            Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                              Expresion.Texto("    " + v_propiedades.Select(p_propiedad => new String('-', p_propiedad.Name.Length))
+                                                                                                                    .Aggregate((p_acumulado, p_texto) => p_acumulado + "\t" + p_texto)))),
+                                                            Sentencia.Asignacion(Expresion.Campo(p_this, p_estado), Expresion.Entero(1)));
+
+                                         var v_lectura = Sentencia.Luego(Sentencia.Luego(Sentencia.Si(Expresion.Igual(Expresion.Campo(p_this, p_estado), Expresion.Entero(0)),
+                                                                                                      v_apertura,
+                                                                                                      Sentencia.Luego(Sentencia.Asignacion(v_comando, Expresion.Campo(p_this, p_comando)),
+                                                                                                                      Sentencia.Asignacion(v_dataReader, Expresion.Campo(p_this, p_dataReader)))),
+                                                                                         Sentencia.Asignacion(v_resultado, Expresion.Llamada(Expresion.Campo(p_this, p_dataReader), "Read", typeof(IDataReader)))),
+                                                                         Sentencia.Si(Expresion.No(v_resultado), Sentencia.Return(Expresion.Entero(0))));
+
+                                         var v_trazaFila = Sentencia.Luego(v_lectura,
+                                                                           Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                             Expresion.Llamada("Format", typeof(string),
+                                                                                                               Expresion.Propiedad("InvariantCulture", typeof(CultureInfo)),
+                                                                                                               Expresion.Texto("    " + v_propiedades.Select((p_propiedad, p_indice) => "{" + p_indice + "}")
+                                                                                                                                                     .Aggregate((p_acumulado, p_texto) => p_acumulado + "\t" + p_texto)),
+                                                                                                               Expresion.Array<object>(v_propiedades.Select((p_propiedad, p_indice) => Expresion.Llamada(v_dataReader, "get_Item", typeof(IDataRecord), Expresion.Entero(p_indice)))
+                                                                                                                                                    .ToArray()))));
+
+                                         return Sentencia.Luego(Sentencia.LuegoSi(Sentencia.LuegoSi(v_trazaFila,
+                                                                                                    p_tipoResultado != typeof(IEnumerable<IProxyDataRecord>),
+                                                                                                    () => Sentencia.Asignacion(Expresion.Campo(p_this, p_current),
+                                                                                                                               Expresion.Instancia(p_tipoElemento,
+                                                                                                                                                   v_propiedades.Select((p_propiedad, p_indice) => new {
+                                                                                                                                                                                                         DescriptorTipo = ObtenerDescriptor(p_tipos, p_propiedad.PropertyType),
+                                                                                                                                                                                                         Posicion       = p_indice
+                                                                                                                                                                                                       })
+                                                                                                                                                                .ToArray()
+                                                                                                                                                                .Select(p_propiedad => Expresion.ComoValorNet(Expresion.Llamada(v_dataReader, "get_Item", typeof(IDataRecord), Expresion.Entero(p_propiedad.Posicion)), p_propiedad.DescriptorTipo))
+                                                                                                                                                                .ToArray()))),
+                                                                                  p_tipoResultado == typeof(IEnumerable<IProxyDataRecord>),
+                                                                                  () => Sentencia.Asignacion(Expresion.Campo(p_this, p_current),
+                                                                                                             Expresion.Instancia(p_tipoElemento, new IExpresion[] { v_dataReader }))),
+                                                                Sentencia.Return(Expresion.Entero(1)));
+                                       }));
+    }
+
+    private static MetodoDinamico CrearMetodoNonQuery(IDictionary<Type, IDescriptorTipo> p_tipos,
+                                                      string p_nombreFuncion,
+                                                      MethodInfo p_metodo,
+                                                      ParameterInfo[] p_parametros,
+                                                      Config p_config) {
+
+      var v_transaccion = new ParametroTransaccion();
+      var v_parametros = p_parametros.Skip(1).Select(p_parametro => new {
+                                                                         Parametro      = Expresion.Parametro(p_parametro),
+                                                                         ParametroBd    = new Variable(typeof(IDataParameter)),
+                                                                         DescriptorTipo = ObtenerDescriptor(p_tipos, p_parametro.ParameterType)
+                                                                         }).ToArray();
+      var v_parametrosDeSalida = v_parametros.Where(p_parametro => p_parametro.Parametro.DeSalida || p_parametro.Parametro.DeEntradaSalida).ToArray();
+      Variable v_resultado = null;
+      IDescriptorTipo v_descriptorResultado = null;
+      Variable v_parametroResultado = null;
+      if(!p_metodo.ReturnType.Equals(typeof(void))) {
+        v_descriptorResultado = ObtenerDescriptor(p_tipos, p_metodo.ReturnType);
+        v_resultado = new Variable(p_metodo.ReturnType);
+        v_parametroResultado = new Variable(typeof(IDataParameter));
+      }
+
+      var v_comando = new Variable(typeof(IDbCommand));
+      var v_coleccionParametros = new Variable(typeof(IDataParameterCollection));
+      var v_crono = new Variable(typeof(Stopwatch));
+
+      var v_metodoDinamico = new MetodoDinamico(p_metodo, p_this => {
+        var v_llamada = Sentencia.LuegoSi(Sentencia.LuegoSi(Sentencia.Nop(),
+                                                            v_parametros.Any(),
+                                                            () => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                    Expresion.Llamada("Format", typeof(string),
+                                                                                                      Expresion.Propiedad("InvariantCulture", typeof(CultureInfo)),
+                                                                                                      Expresion.Texto(">>> " + p_nombreFuncion + "(" + v_parametros.Select((p_parametro, p_indice) => p_parametro.Parametro.DeSalida || p_parametro.Parametro.DeEntradaSalida
+                                                                                                                                                                                                       ? p_parametro.Parametro.Nombre + (p_parametro.Parametro.DeEntradaSalida
+                                                                                                                                                                                                                                         ? ":=" + String.Format(p_parametro.DescriptorTipo.FormatoLiteral, "{" + p_indice + "}")
+                                                                                                                                                                                                                                         : "")
+                                                                                                                                                                                                       : String.Format(p_parametro.DescriptorTipo.FormatoLiteral, "{" + p_indice + "}"))
+                                                                                                                                                                   .Aggregate((p_acumulado, p_texto) => p_acumulado + ", " + p_texto) + ")"),
+                                                                                                      Expresion.Array<object>(v_parametros.Where(p_parametro => p_parametro.Parametro.DeEntrada || p_parametro.Parametro.DeEntradaSalida)
+                                                                                                                                          .Select(p_parametro => p_parametro.DescriptorTipo.ComoValorBd(p_parametro.Parametro))
+                                                                                                                                          .ToArray())))),
+                                          !v_parametros.Any(),
+                                          () => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                  Expresion.Texto(">>> " + p_nombreFuncion + "()")));
+
+        var v_preparacion = Sentencia.LuegoSi(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Asignacion(Expresion.Propiedad(v_comando, "Connection", typeof(IDbCommand)), Expresion.Propiedad(v_transaccion, "Connection", typeof(IDbTransaction))),
+                                                                                                               Sentencia.Asignacion(Expresion.Propiedad(v_comando, "Transaction", typeof(IDbCommand)), v_transaccion)),
+                                                                                               Sentencia.Asignacion(Expresion.Propiedad(v_comando, "CommandType", typeof(IDbCommand)), Expresion.Entero((int)CommandType.StoredProcedure))),
+                                                                               Sentencia.Asignacion(Expresion.Propiedad(v_comando, "CommandText", typeof(IDbCommand)), Expresion.Texto(p_nombreFuncion))),
+                                                              Sentencia.Asignacion(v_coleccionParametros, Expresion.Propiedad(v_comando, "Parameters", typeof(IDbCommand)))),
+                                              !p_metodo.ReturnType.Equals(typeof(void)),
+                                              () => Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Asignacion(v_parametroResultado, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand))),
+                                                                                                    Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), v_parametroResultado)),
+                                                                                    v_descriptorResultado.InicializacionParametroBd(v_parametroResultado, p_metodo.ReturnParameter)),
+                                                                    Sentencia.Asignacion(Expresion.Propiedad(v_parametroResultado, "Direction", typeof(IDataParameter)), Expresion.Entero((int)ParameterDirection.ReturnValue))));
+
+        var v_ejecucion = Sentencia.LuegoSi(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(v_preparacion,
+                                                                                            v_parametros.Select(p_parametro => Sentencia.LuegoSi(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Asignacion(p_parametro.ParametroBd, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand))),
+                                                                                                                                                                                                                 Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), p_parametro.ParametroBd)),
+                                                                                                                                                                                                 Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd, "ParameterName", typeof(IDataParameter)), Expresion.Texto(p_parametro.Parametro.Nombre))),
+                                                                                                                                                                                 p_parametro.DescriptorTipo.InicializacionParametroBd(p_parametro.ParametroBd, p_parametro.Parametro)),
+                                                                                                                                                                 Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd, "Direction", typeof(IDataParameter)), Expresion.Entero((int)ObtenerDireccionParametroBd(p_parametro.Parametro)))),
+                                                                                                                                                 p_parametro.Parametro.DeEntrada || p_parametro.Parametro.DeEntradaSalida,
+                                                                                                                                                 () => Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd, "Value", typeof(IDataParameter)),
+                                                                                                                                                                            p_parametro.DescriptorTipo.ComoValorBd(p_parametro.Parametro))))),
+                                                                            Sentencia.Try(Sentencia.Llamada(v_comando, "ExecuteNonQuery", typeof(IDbCommand)),
+                                                                                          Sentencia.Catch<Exception>(p_excepcion => Sentencia.Luego(Sentencia.Luego(Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                                                                                                                      Expresion.Llamada("Format", typeof(string),
+                                                                                                                                                                                                        Expresion.Texto("Error {0} al ejecutar " + p_nombreFuncion + ":\n{1}\n{2}"),
+                                                                                                                                                                                                        Expresion.Llamada(p_excepcion, "GetType", typeof(object)),
+                                                                                                                                                                                                        Expresion.Propiedad(p_excepcion, "Message", typeof(Exception)),
+                                                                                                                                                                                                        Expresion.Propiedad(p_excepcion, "StackTrace", typeof(Exception)))),
+                                                                                                                                                                    Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                                                                                                                      Expresion.Texto("!!! " + p_nombreFuncion + "()"))),
+                                                                                                                                                    Sentencia.Rethrow())))),
+                                                            v_parametrosDeSalida.Select(p_parametro => Sentencia.Asignacion(p_parametro.Parametro,
+                                                                                                                            Expresion.ComoValorNet(Expresion.Propiedad(p_parametro.ParametroBd, "Value", typeof(IDataParameter)), p_parametro.DescriptorTipo)))),
+                                            !p_metodo.ReturnType.Equals(typeof(void)),
+                                            () => Sentencia.Asignacion(v_resultado, Expresion.ComoValorNet(Expresion.Propiedad(v_parametroResultado, "Value", typeof(IDataParameter)), v_descriptorResultado)));
+
+        var v_cuerpo = Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(Sentencia.Luego(v_llamada,
+                                                                                                                                        Sentencia.Asignacion(v_crono, Expresion.Llamada("StartNew", typeof(Stopwatch)))),
+                                                                                                                        Sentencia.Asignacion(v_comando, Expresion.Llamada(Expresion.Propiedad(v_transaccion, "Connection", typeof(IDbTransaction)),
+                                                                                                                                                                          "CreateCommand",
+                                                                                                                                                                          typeof(IDbConnection)))),
+                                                                                                        Sentencia.Try(Sentencia.Luego(v_ejecucion,
+                                                                                                                                      Sentencia.Catch<Exception>(p_excepcion => Sentencia.Luego(Sentencia.Luego(Sentencia.Llamada(v_comando, "Dispose", typeof(IDisposable)),
+                                                                                                                                                                                                                Sentencia.Asignacion(v_comando, Expresion.Nulo)),
+                                                                                                                                                                                                Sentencia.Rethrow()))))),
+                                                                                        Sentencia.Llamada(v_comando, "Dispose", typeof(IDisposable))),
+                                                                        Sentencia.Asignacion(v_comando, Expresion.Nulo)),
+                                                        Sentencia.Llamada(v_crono, "Stop", typeof(Stopwatch))),
+                                        v_parametrosDeSalida.Select(p_parametro => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                                     Expresion.Llamada("Format", typeof(string),
+                                                                                                                       Expresion.Propiedad("InvariantCulture", typeof(CultureInfo)),
+                                                                                                                       Expresion.Texto("    " + p_parametro.Parametro.Nombre + " = " + String.Format(p_parametro.DescriptorTipo.FormatoLiteral, "{0}")),
+                                                                                                                       Expresion.Array<object>(new IExpresion[] {
+                                                                                                                                                 Expresion.ComoReferencia(Expresion.ComoValorNet(Expresion.Propiedad(p_parametro.ParametroBd, "Value", typeof(IDataParameter)), p_parametro.DescriptorTipo))
+                                                                                                                                               })))));
+
+        return Sentencia.Luego(Sentencia.LuegoSi(Sentencia.LuegoSi(v_cuerpo,
+                                                                   !p_metodo.ReturnType.Equals(typeof(void)),
+                                                                   () => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                                           Expresion.Llamada("Format", typeof(string),
+                                                                                                             Expresion.Propiedad("InvariantCulture", typeof(CultureInfo)),
+                                                                                                             Expresion.Texto("<<< " + p_nombreFuncion + "() = " + String.Format(v_descriptorResultado.FormatoLiteral, "{0}") + "   // Tiempo transcurrido: {1}"),
+                                                                                                             Expresion.Array<object>(new IExpresion[] {
+                                                                                                                                       Expresion.ComoReferencia(Expresion.ComoValorNet(Expresion.Propiedad(v_parametroResultado, "Value", typeof(IDataParameter)), v_descriptorResultado)),
+                                                                                                                                       Expresion.ComoReferencia(Expresion.Propiedad(v_crono, "Elapsed", typeof(Stopwatch)))
+                                                                                                                                     })))),
+                                                 p_metodo.ReturnType.Equals(typeof(void)),
+                                                 () => Sentencia.Llamada("WriteLine", typeof(Trace),
+                                                                         Expresion.Llamada("Format", typeof(string),
+                                                                                           Expresion.Texto("<<< " + p_nombreFuncion + "()   // Tiempo transcurrido: {0}"),
+                                                                                           Expresion.ComoReferencia(Expresion.Propiedad(v_crono, "Elapsed", typeof(Stopwatch)))))),
+                               Sentencia.Return(v_resultado));
+      });
+
+      return v_metodoDinamico;
+    }
+
+    private static ParameterDirection ObtenerDireccionParametroBd(IParametro p_parametro) {
+      switch(p_parametro.Direccion) {
+        case Direccion.Entrada:
+          return ParameterDirection.Input;
+        case Direccion.Salida:
+          return ParameterDirection.Output;
+        default:
+          return ParameterDirection.InputOutput;
+      }
+    }
+  }
+
+}

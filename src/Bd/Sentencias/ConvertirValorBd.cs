@@ -1,0 +1,84 @@
+/*
+ * Emits IL that turns a database value, already on the evaluation stack, into a Nullable<T>. The
+ * value is compared with DBNull.Value, and when it is not DBNull a conversion method is called on
+ * it.
+ */
+using System;
+using System.Reflection;
+using System.Reflection.Emit;
+using Dalrazo.B2B.HtmlHelpers.Bd.Expresiones;
+
+namespace Dalrazo.B2B.HtmlHelpers.Bd.Sentencias
+{
+    /// <summary>
+    /// Convierte el valor de una expresión en un tipo nulable.
+    /// </summary>
+    /// <typeparam name="T">
+    /// Tipo nulable que se creará con el valor.
+    /// </typeparam>
+    internal class ConvertirValorBd<T> : ISentencia
+        where T : struct {
+
+        /// <summary>
+        /// Valor a convertir.
+        /// </summary>
+        private IExpresion valor;
+
+        /// <summary>
+        /// Método de conversión.
+        /// </summary>
+        private MethodInfo metodo;
+
+        /// <summary>
+        /// Crea una nueva instancia a partir del campo a convertir y del método a
+        /// aplicar para la conversión.
+        /// </summary>
+        /// <param name="p_valor"></param>
+        /// <param name="p_metodo"></param>
+        public ConvertirValorBd(IExpresion p_valor, System.Reflection.MethodInfo p_metodo) {
+            valor = p_valor;
+            metodo = p_metodo;
+        }
+
+        /// <summary>
+        /// Genera el código en bajo nivel de esta conversión.
+        /// </summary>
+        /// <param name="p_codigo">
+        /// Generador de código.
+        /// </param>
+        public void Generar(ILGenerator p_codigo) {
+            Label isDbNull = p_codigo.DefineLabel();
+            Label end = p_codigo.DefineLabel();
+
+            // Dup keeps a copy of the value for the later call, and Ceq compares references with
+            // the DBNull singleton, leaving 1 for DBNull and 0 otherwise.
+            p_codigo.Emit(OpCodes.Dup);
+            p_codigo.Emit(OpCodes.Ldsfld, typeof(DBNull).GetField("Value"));
+            p_codigo.Emit(OpCodes.Ceq);
+            // Brfalse_S jumps to the label isDbNull when the value is not DBNull, so that label
+            // marks the conversion path. Short branches are enough because the code in between is
+            // only a few bytes.
+            p_codigo.Emit(OpCodes.Brfalse_S, isDbNull);
+
+            // Si es un valor en blanco, nos cargamos el valor a convertir y cargamos un valor
+            // nulo que inicializamos localmente.
+            p_codigo.Emit(OpCodes.Pop);
+            // A new local of type T is declared each time this statement is generated. Initobj
+            // zeroes it, so default(T) is pushed, for example 0 for int.
+            LocalBuilder localValorNulo = p_codigo.DeclareLocal(typeof(T));
+            p_codigo.Emit(OpCodes.Ldloca, localValorNulo);
+            p_codigo.Emit(OpCodes.Initobj, typeof(T));
+            p_codigo.Emit(OpCodes.Ldloc, localValorNulo);
+            p_codigo.Emit(OpCodes.Br_S, end);
+
+            p_codigo.MarkLabel(isDbNull);
+            // The method is called with the object left on the stack, and it must return a T,
+            // because its result goes straight into the Nullable<T>(T) constructor.
+            p_codigo.Emit(OpCodes.Call, metodo);
+
+            p_codigo.MarkLabel(end);
+            // Both paths arrive here with exactly one T on the stack.
+            p_codigo.Emit(OpCodes.Newobj, typeof(Nullable<T>).GetConstructor(new Type[] { typeof(T) }));
+        }
+    }
+}
