@@ -47,7 +47,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
 
         public static ValorIgual No(IExpresion p_valor)
         {
-            return new ValorIgual(p_valor, Expresion.Entero(1));
+            return new ValorIgual(p_valor, Expresion.Entero(0));
         }
 
         public static ValorInstanciaConstructor Instancia(Constructor p_constructor, params IExpresion[] p_parametros)

@@ -11,7 +11,7 @@ using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.InteropServices;
 
-using Funcion;
+using static Dalrazo.B2B.HtmlHelpers.Funcion;
 
 using Dalrazo.B2B.HtmlHelpers.Bd.Expresiones;
 using Dalrazo.B2B.HtmlHelpers.Bd.Sentencias;
@@ -359,7 +359,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                       v_propiedades.Select(p_propiedad => p_propiedad.PropertyType).ToArray(),
                                       p_this => Sentencia.Luego(Sentencia.Luego(Sentencia.Nop(), 
                                                                                 v_campos.Select((p_campo, p_indice) => new {
-                                                                                                                             Parametro = Expresion.Parametro(p_indice + 1, p_campo.Nombre, p_campo.Tipo, Direccion.Entrada),
+                                                                                                                             Parametro = Expresion.Parametro(p_indice + 1, p_campo.Nombre, p_campo.Tipo, Direccion.Entrada, null),
                                                                                                                              Campo = Expresion.Campo(p_this, p_campo)
                                                                                                                            })
                                                                                          .Select(p_par => Sentencia.Asignacion(p_par.Campo, p_par.Parametro))),
