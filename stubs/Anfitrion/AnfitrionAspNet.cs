@@ -1,7 +1,6 @@
 // Sustituto de IIS: aloja el sitio del ejemplo y de las pruebas (xsp4 no arranca en Mono 6.8).
 using System;
 using System.IO;
-using System.Text;
 using System.Web;
 using System.Web.Hosting;
 
@@ -60,6 +59,17 @@ namespace Anfitrion
         public PeticionSimple(string p_pagina, string p_consulta, TextWriter p_escritor)
             : base(p_pagina, p_consulta, p_escritor)
         {
+        }
+
+        /// <summary>
+        /// Devuelve la ruta pedida con su consulta. El SimpleWorkerRequest de Mono separa la ruta en la primera
+        /// barra y compone "/Home//Index" (y "" para la raíz), que es lo que verían RawUrl y Html.BeginForm.
+        /// </summary>
+        /// <returns>Ruta y consulta, como "/Home/Index?x=1".</returns>
+        public override string GetRawUrl()
+        {
+            string v_consulta = GetQueryString();
+            return GetUriPath() + (string.IsNullOrEmpty(v_consulta) ? "" : "?" + v_consulta);
         }
 
         /// <summary>

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Dalrazo.B2B.Ejemplo.Aplicacion" Language="C#" %>
