@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Web.Mvc;
 using Dalrazo.B2B.HtmlHelpers;
 
