@@ -117,7 +117,7 @@ namespace Dalrazo.B2B.HtmlHelpers
         static string gUserBd = ConfigurationManager.AppSettings["usuario"];
         static string gPassBd = ConfigurationManager.AppSettings["pass"];
         static string gBd = ConfigurationManager.AppSettings["bbdd"];
-        static IDbConnection gConexion = ConexionBd.Conectar(gUserBd, gPassBd, gBd);
+        static Func<IDbConnection> gConexion = () => ConexionBd.Conectar(gUserBd, gPassBd, gBd);
         public static MvcHtmlString Menu(Menu_Peticion peticion, TempDataDictionary tempData)
         {
             bool regeneramosMenu = false;
@@ -238,7 +238,7 @@ namespace Dalrazo.B2B.HtmlHelpers
             string grupo = ConfigurationManager.AppSettings["grupo"];
             string empresa = ConfigurationManager.AppSettings["empresa"];
 
-            ITrazabilidadRepository ts = new TrazabilidadRepository(gConexion);
+            ITrazabilidadRepository ts = new TrazabilidadRepository(gConexion());
             List<Cs_b2b_trazab_pkg.ILISTA_TRAZABILIDAD> listaTrazabilidad = ts.getTrazabilidad(grupo, empresa, tipVC, ggxxxtipCod, nDocum, tipoDocum);
 
             // Control de repetidos en trazabilidad
@@ -368,6 +368,7 @@ namespace Dalrazo.B2B.HtmlHelpers
                             !string.IsNullOrEmpty(itemFirst.GGALBTIP_COD) && itemFirst.N_ALBARAN != null) tieneTrazaExterna = true;
                         break;
                     default:
+                        tieneTrazaExterna = tablaDirecta;
                         break;
                 }
 

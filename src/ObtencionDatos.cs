@@ -100,6 +100,8 @@ namespace Dalrazo.B2B.HtmlHelpers
                 tran.Commit();
             } catch (Exception eTrans) {
                 tran.Rollback();
+                tran.Dispose();
+                conexion.Close();
                 throw new Exception(eTrans.Message);
             }
             tran.Dispose();

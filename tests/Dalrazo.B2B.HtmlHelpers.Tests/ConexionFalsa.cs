@@ -31,7 +31,13 @@ namespace Dalrazo.B2B.HtmlHelpers.Tests
         public void ChangeDatabase(string p_bd) { }
         public void Close() { Sucesos.Add("Close"); State = ConnectionState.Closed; }
         public IDbCommand CreateCommand() { return new ComandoFalso(this); }
-        public void Open() { Sucesos.Add("Open"); State = ConnectionState.Open; }
+        public void Open()
+        {
+            if (State == ConnectionState.Open)
+                throw new InvalidOperationException("La conexión ya está abierta.");
+            Sucesos.Add("Open");
+            State = ConnectionState.Open;
+        }
         public void Dispose() { }
     }
 

@@ -1,3 +1,5 @@
+using System;
+using System.Data;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -11,8 +13,15 @@ namespace Dalrazo.B2B.HtmlHelpers.Tests
         /// </summary>
         private static void Servidor(params object[][] p_filas)
         {
-            var v_conexion = new ConexionFalsa();
-            v_conexion.Servidor = p_comando => ModelosTests.Tabla(p_filas);
+            Servidor(p_comando => ModelosTests.Tabla(p_filas));
+        }
+
+        /// <summary>
+        /// Hace que cada petición de DalrazoHelpers abra una conexión falsa que responde con la función indicada.
+        /// </summary>
+        private static void Servidor(Func<ComandoFalso, object> p_respuesta)
+        {
+            Func<IDbConnection> v_conexion = () => new ConexionFalsa { Servidor = p_respuesta };
             typeof(DalrazoHelpers).GetField("gConexion", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, v_conexion);
         }
 
@@ -52,6 +61,25 @@ namespace Dalrazo.B2B.HtmlHelpers.Tests
 
             Assert.StartsWith("<table class='table'>", v_html);
             Assert.EndsWith("</table>", v_html);
+            Assert.StartsWith("<table class='table'>", DalrazoHelpers.GetTrazabilidad("V", "OF", null, "", tablaDirecta: true).ToString());
+        }
+
+        [Fact]
+        public void GetTrazabilidadAbreUnaConexionPorPeticion()
+        {
+            string v_otraPeticion = null;
+            Servidor(p_comando =>
+            {
+                if (v_otraPeticion == null)
+                {
+                    v_otraPeticion = "";
+                    v_otraPeticion = DalrazoHelpers.GetTrazabilidad("V", "PE", 2, "PED").ToString();
+                }
+                return ModelosTests.Tabla(Fila("PE", "AL"));
+            });
+
+            Assert.Contains("value='AL/9'", DalrazoHelpers.GetTrazabilidad("V", "PE", 1, "PED").ToString());
+            Assert.Contains("value='AL/9'", v_otraPeticion);
         }
 
         [Theory]

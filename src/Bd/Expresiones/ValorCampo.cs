@@ -36,7 +36,10 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
 
         public void ObtenerDireccion(ILGenerator p_codigo)
         {
-            enlace.Obtener(p_codigo);
+            if (enlace.Tipo.IsValueType)
+                enlace.ObtenerDireccion(p_codigo);
+            else
+                enlace.Obtener(p_codigo);
             p_codigo.Emit(OpCodes.Ldflda, (System.Reflection.FieldInfo)campo.builder);
         }
     }

@@ -23,8 +23,9 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
 
         public void Obtener(ILGenerator p_codigo)
         {
-            foreach (var parametro in parametros)
-                parametro.Obtener(p_codigo);
+            if (parametros != null)
+                foreach (var parametro in parametros)
+                    parametro.Obtener(p_codigo);
 
             System.Type[] tipos;
 

@@ -30,9 +30,10 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb
                     newParam.Precision = p.Precision;
                     newParam.Value = p.Value;
                     newParameters.Add(newParam);
+                    return "?";
                 }
 
-                return "?";
+                return match.Value;
             });
 
             command.Parameters.Clear();

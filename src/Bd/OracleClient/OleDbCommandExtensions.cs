@@ -28,8 +28,9 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                     p.Precision = param.Precision;
                     p.Value = param.Value;
                     newParameters.Add(p);
+                    return "?";
                 }
-                return "?";
+                return match.Value;
             });
 
             command.Parameters.Clear();

@@ -1,7 +1,7 @@
 /*
  * Emits IL that turns a database value, already on the evaluation stack, into a Nullable<T>. The
- * value is compared with DBNull.Value, and when it is not DBNull a conversion method is called on
- * it.
+ * value is compared with DBNull.Value: DBNull gives a Nullable<T> with no value, and any other value
+ * goes through a conversion method into the Nullable<T>(T) constructor.
  */
 using System;
 using System.Reflection;
@@ -63,11 +63,11 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Sentencias
             // Si es un valor en blanco, nos cargamos el valor a convertir y cargamos un valor
             // nulo que inicializamos localmente.
             p_codigo.Emit(OpCodes.Pop);
-            // A new local of type T is declared each time this statement is generated. Initobj
-            // zeroes it, so default(T) is pushed, for example 0 for int.
-            LocalBuilder localValorNulo = p_codigo.DeclareLocal(typeof(T));
+            // A new local of type Nullable<T> is declared each time this statement is generated.
+            // Initobj leaves it with no value, so null is pushed.
+            LocalBuilder localValorNulo = p_codigo.DeclareLocal(typeof(Nullable<T>));
             p_codigo.Emit(OpCodes.Ldloca, localValorNulo);
-            p_codigo.Emit(OpCodes.Initobj, typeof(T));
+            p_codigo.Emit(OpCodes.Initobj, typeof(Nullable<T>));
             p_codigo.Emit(OpCodes.Ldloc, localValorNulo);
             p_codigo.Emit(OpCodes.Br_S, end);
 
@@ -75,10 +75,10 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Sentencias
             // The method is called with the object left on the stack, and it must return a T,
             // because its result goes straight into the Nullable<T>(T) constructor.
             p_codigo.Emit(OpCodes.Call, metodo);
+            p_codigo.Emit(OpCodes.Newobj, typeof(Nullable<T>).GetConstructor(new Type[] { typeof(T) }));
 
             p_codigo.MarkLabel(end);
-            // Both paths arrive here with exactly one T on the stack.
-            p_codigo.Emit(OpCodes.Newobj, typeof(Nullable<T>).GetConstructor(new Type[] { typeof(T) }));
+            // Both paths arrive here with exactly one Nullable<T> on the stack.
         }
     }
 }

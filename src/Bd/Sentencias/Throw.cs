@@ -14,7 +14,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Sentencias
 
         public void Generar(ILGenerator p_codigo)
         {
-			p_codigo.Emit(OpCodes.Throw, excepcion);
+			p_codigo.ThrowException(excepcion);
         }
     }
 }

@@ -138,7 +138,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb.Descriptores
 
         public ISentencia InicializacionParametroBd(Variable p_parametroBd, IDecorable p_decorable)
         {
-            return DescriptorTipoNumerico.InicializacionParametroBd(p_parametroBd, p_decorable, DbType.Double);
+            return DescriptorTipoNumerico.InicializacionParametroBd(p_parametroBd, p_decorable, DbType.Decimal);
         }
 
         public string FormatoLiteral
@@ -167,7 +167,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb.Descriptores
 
         public ISentencia InicializacionParametroBd(Variable p_parametroBd, IDecorable p_decorable)
         {
-            return DescriptorTipoNumerico.InicializacionParametroBd(p_parametroBd, p_decorable, DbType.Double);
+            return DescriptorTipoNumerico.InicializacionParametroBd(p_parametroBd, p_decorable, DbType.Decimal);
         }
 
         public string FormatoLiteral
