@@ -645,6 +645,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                                                          DescriptorTipo = ObtenerDescriptor(p_tipos, p_parametro.ParameterType)
                                                                          }).ToArray();
       var v_parametrosDeSalida = v_parametros.Where(p_parametro => p_parametro.Parametro.DeSalida || p_parametro.Parametro.DeEntradaSalida).ToArray();
+      var v_parametrosDeEntrada = v_parametros.Where(p_parametro => p_parametro.Parametro.DeEntrada || p_parametro.Parametro.DeEntradaSalida).ToList();
       Variable v_resultado = null;
       IDescriptorTipo v_descriptorResultado = null;
       Variable v_parametroResultado = null;
@@ -664,13 +665,13 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                                             () => Sentencia.Llamada("WriteLine", typeof(Trace),
                                                                                     Expresion.Llamada("Format", typeof(string),
                                                                                                       Expresion.Propiedad("InvariantCulture", typeof(CultureInfo)),
-                                                                                                      Expresion.Texto(">>> " + p_nombreFuncion + "(" + v_parametros.Select((p_parametro, p_indice) => p_parametro.Parametro.DeSalida || p_parametro.Parametro.DeEntradaSalida
-                                                                                                                                                                                                       ? p_parametro.Parametro.Nombre + (p_parametro.Parametro.DeEntradaSalida
-                                                                                                                                                                                                                                         ? ":=" + String.Format(p_parametro.DescriptorTipo.FormatoLiteral, "{" + v_parametros.Take(p_indice).Count(p_anterior => p_anterior.Parametro.DeEntrada || p_anterior.Parametro.DeEntradaSalida) + "}")
-                                                                                                                                                                                                                                         : "")
-                                                                                                                                                                                                       : String.Format(p_parametro.DescriptorTipo.FormatoLiteral, "{" + v_parametros.Take(p_indice).Count(p_anterior => p_anterior.Parametro.DeEntrada || p_anterior.Parametro.DeEntradaSalida) + "}"))
+                                                                                                      Expresion.Texto(">>> " + p_nombreFuncion + "(" + v_parametros.Select(p_parametro => p_parametro.Parametro.DeSalida || p_parametro.Parametro.DeEntradaSalida
+                                                                                                                                                                                           ? p_parametro.Parametro.Nombre + (p_parametro.Parametro.DeEntradaSalida
+                                                                                                                                                                                                                             ? ":=" + String.Format(p_parametro.DescriptorTipo.FormatoLiteral, "{" + v_parametrosDeEntrada.IndexOf(p_parametro) + "}")
+                                                                                                                                                                                                                             : "")
+                                                                                                                                                                                           : String.Format(p_parametro.DescriptorTipo.FormatoLiteral, "{" + v_parametrosDeEntrada.IndexOf(p_parametro) + "}"))
                                                                                                                                                                    .Aggregate((p_acumulado, p_texto) => p_acumulado + ", " + p_texto) + ")"),
-                                                                                                      Expresion.Array<object>(v_parametros.Where(p_parametro => p_parametro.Parametro.DeEntrada || p_parametro.Parametro.DeEntradaSalida)
+                                                                                                      Expresion.Array<object>(v_parametrosDeEntrada
                                                                                                                                           .Select(p_parametro => p_parametro.DescriptorTipo.ComoValorBd(p_parametro.Parametro))
                                                                                                                                           .ToArray())))),
                                           !v_parametros.Any(),
