@@ -40,9 +40,7 @@ namespace Dalrazo.B2B.HtmlHelpers
             tag.InnerHtml = img.ToString(TagRenderMode.SelfClosing);
             tag.MergeAttributes(new RouteValueDictionary(linkHtmlAttributes));
 
-            var html2 = MvcHtmlString.Create(tag.ToString(TagRenderMode.Normal));
-
-            return html2;
+            return MvcHtmlString.Create(tag.ToString(TagRenderMode.Normal));
         }
 
         public static MvcHtmlString LovCliente(string tituloLov, string grupo, string tip_vc, string ggcliprCod, string ggcliprNombre, string gvagente_cod, string filtro_agente)
@@ -74,9 +72,7 @@ namespace Dalrazo.B2B.HtmlHelpers
             labelCliente.MergeAttribute("class", "GGCLIPR_NOMBRE");
             labelCliente.SetInnerText(ggcliprNombre);
 
-            MvcHtmlString html3 = MvcHtmlString.Create(input.ToString(TagRenderMode.SelfClosing) + lovCliente.ToString(TagRenderMode.SelfClosing) + limpiar.ToString(TagRenderMode.SelfClosing) + saltoLinea.ToString(TagRenderMode.SelfClosing) + labelCliente.ToString(TagRenderMode.Normal));
-
-            return html3;
+            return MvcHtmlString.Create(input.ToString(TagRenderMode.SelfClosing) + lovCliente.ToString(TagRenderMode.SelfClosing) + limpiar.ToString(TagRenderMode.SelfClosing) + saltoLinea.ToString(TagRenderMode.SelfClosing) + labelCliente.ToString(TagRenderMode.Normal));
         }
 
         public static MvcHtmlString LovArticulo(string tituloLov, string grupo, string gaartCod, string gaartNombre, string idioma)
@@ -90,11 +86,11 @@ namespace Dalrazo.B2B.HtmlHelpers
             input.MergeAttribute("style", "margin-right: 3px;");
             input.MergeAttribute("onblur", "javascript: ObtenerDescripArticulo('" + HttpUtility.JavaScriptStringEncode(idioma) + "');");
 
-            TagBuilder lovCliente = new TagBuilder("img");
-            lovCliente.MergeAttribute("src", VirtualPathUtility.ToAbsolute("~/App_Themes/amc/images/lupa_gen.png"));
-            lovCliente.MergeAttribute("class", "lov_articulo enlaceCursor");
-            lovCliente.MergeAttribute("style", "margin-right: 3px;");
-            lovCliente.MergeAttribute("onclick", "javascript: LovArticulo('" + HttpUtility.JavaScriptStringEncode(tituloLov) + "', '" + HttpUtility.JavaScriptStringEncode(grupo) + "', '" + HttpUtility.JavaScriptStringEncode(idioma) + "');");
+            TagBuilder lovArticulo = new TagBuilder("img");
+            lovArticulo.MergeAttribute("src", VirtualPathUtility.ToAbsolute("~/App_Themes/amc/images/lupa_gen.png"));
+            lovArticulo.MergeAttribute("class", "lov_articulo enlaceCursor");
+            lovArticulo.MergeAttribute("style", "margin-right: 3px;");
+            lovArticulo.MergeAttribute("onclick", "javascript: LovArticulo('" + HttpUtility.JavaScriptStringEncode(tituloLov) + "', '" + HttpUtility.JavaScriptStringEncode(grupo) + "', '" + HttpUtility.JavaScriptStringEncode(idioma) + "');");
 
             TagBuilder limpiar = new TagBuilder("img");
             limpiar.MergeAttribute("src", VirtualPathUtility.ToAbsolute("~/App_Themes/amc/images/delete_gen.png"));
@@ -103,14 +99,12 @@ namespace Dalrazo.B2B.HtmlHelpers
 
             TagBuilder saltoLinea = new TagBuilder("br");
 
-            TagBuilder labelCliente = new TagBuilder("label");
-            labelCliente.MergeAttribute("id", "lbl-gaart-sel");
-            labelCliente.MergeAttribute("class", "GAART_DESCRIP");
-            labelCliente.SetInnerText(gaartNombre);
+            TagBuilder labelArticulo = new TagBuilder("label");
+            labelArticulo.MergeAttribute("id", "lbl-gaart-sel");
+            labelArticulo.MergeAttribute("class", "GAART_DESCRIP");
+            labelArticulo.SetInnerText(gaartNombre);
 
-            MvcHtmlString html3 = MvcHtmlString.Create(input.ToString(TagRenderMode.SelfClosing) + lovCliente.ToString(TagRenderMode.SelfClosing) + limpiar.ToString(TagRenderMode.SelfClosing) + saltoLinea.ToString(TagRenderMode.SelfClosing) + labelCliente.ToString(TagRenderMode.Normal));
-
-            return html3;
+            return MvcHtmlString.Create(input.ToString(TagRenderMode.SelfClosing) + lovArticulo.ToString(TagRenderMode.SelfClosing) + limpiar.ToString(TagRenderMode.SelfClosing) + saltoLinea.ToString(TagRenderMode.SelfClosing) + labelArticulo.ToString(TagRenderMode.Normal));
         }
 
         // Trae el menú generado dinámicamente mediante el método Generar de GeneradorMenu
@@ -238,8 +232,8 @@ namespace Dalrazo.B2B.HtmlHelpers
             string grupo = ConfigurationManager.AppSettings["grupo"];
             string empresa = ConfigurationManager.AppSettings["empresa"];
 
-            ITrazabilidadRepository ts = new TrazabilidadRepository(gConexion());
-            List<Cs_b2b_trazab_pkg.ILISTA_TRAZABILIDAD> listaTrazabilidad = ts.getTrazabilidad(grupo, empresa, tipVC, ggxxxtipCod, nDocum, tipoDocum);
+            ITrazabilidadRepository repositorio = new TrazabilidadRepository(gConexion());
+            List<Cs_b2b_trazab_pkg.ILISTA_TRAZABILIDAD> listaTrazabilidad = repositorio.getTrazabilidad(grupo, empresa, tipVC, ggxxxtipCod, nDocum, tipoDocum);
 
             // Control de repetidos en trazabilidad
             string anteriorOfe = "";

@@ -6,10 +6,8 @@ using Dalrazo.b2b.models;
 namespace Dalrazo.B2B.HtmlHelpers {
     public class GeneradorMenu {
         public static string Generar (Menu_Peticion pPeticion) {
-            List<Menu_Respuesta> res = new List<Menu_Respuesta>();
-
             //obtenemos el JSON necesario
-            res = ObtencionDatos.ObtenerItems(pPeticion);
+            List<Menu_Respuesta> res = ObtencionDatos.ObtenerItems(pPeticion);
 
             //Obtenemos el logo en Base64
             if (string.IsNullOrEmpty(pPeticion.LogoBase64)) {

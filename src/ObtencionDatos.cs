@@ -34,8 +34,7 @@ namespace Dalrazo.B2B.HtmlHelpers
 
             //obtenemos el menú
             if (!string.IsNullOrWhiteSpace(sidObtenido)) {
-                res = new ApiResult();
-                res = Repositorio.obtenerMenu(gUrlMenu, sidObtenido, (Dalrazo.b2b.models.Menu_Peticion)pPeticion);
+                res = Repositorio.obtenerMenu(gUrlMenu, sidObtenido, pPeticion);
             }
 
             Menu_Respuesta[] menu = new Menu_Respuesta[0];
@@ -51,12 +50,12 @@ namespace Dalrazo.B2B.HtmlHelpers
         public static string ObtenerLogo(Menu_Peticion pPeticion) {
             IDbConnection conexion = ConexionOleDb.Conectar(gUserBd, gPassBd, gBd);
 
-            string d = conexion.Ejecutar(p_tran => Cs_b2b_usmenu_pkg.LOGO_OBTENER(p_tran, pPeticion.EmpgrupoCod, pPeticion.EmpCod, pPeticion.UsrnomCod));
+            string rutaLogo = conexion.Ejecutar(p_tran => Cs_b2b_usmenu_pkg.LOGO_OBTENER(p_tran, pPeticion.EmpgrupoCod, pPeticion.EmpCod, pPeticion.UsrnomCod));
 
             string logoBase64 = "";
-            if (!string.IsNullOrEmpty(d)) {
+            if (!string.IsNullOrEmpty(rutaLogo)) {
                 try {
-                    byte[] imgArray = File.ReadAllBytes(d);
+                    byte[] imgArray = File.ReadAllBytes(rutaLogo);
                     logoBase64 = System.Convert.ToBase64String(imgArray);
                 } catch (Exception) {
                     logoBase64 = "";
@@ -69,16 +68,15 @@ namespace Dalrazo.B2B.HtmlHelpers
         public static string ObtenerVersionado () {
             IDbConnection conexion = ConexionOleDb.Conectar(gUserBd, gPassBd, gBd);
 
-            string d = conexion.Ejecutar (p_tran => Param_pkg.DAME_PARAM(p_tran, gParamVersionado));
-            return d;
+            return conexion.Ejecutar (p_tran => Param_pkg.DAME_PARAM(p_tran, gParamVersionado));
         }
 
         public static bool ObtenerSiRegenerarSiempre(Menu_Peticion pPeticion) {
             IDbConnection conexion = ConexionOleDb.Conectar(gUserBd, gPassBd, gBd);
 
-            string d = conexion.Ejecutar(p_tran => Cs_b2b_usmenu_pkg.USMENU_REGEN_SIEMPRE_SN (p_tran, pPeticion.EmpgrupoCod, pPeticion.EmpCod, pPeticion.UsrnomCod));
+            string regenerarSiempre = conexion.Ejecutar(p_tran => Cs_b2b_usmenu_pkg.USMENU_REGEN_SIEMPRE_SN (p_tran, pPeticion.EmpgrupoCod, pPeticion.EmpCod, pPeticion.UsrnomCod));
             
-            if(d=="S") {
+            if(regenerarSiempre=="S") {
                 return true;
             }
 
