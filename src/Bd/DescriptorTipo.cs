@@ -37,8 +37,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd
             var decorable = new FachadaICustomAttributeProvider(p_atributos);
             // The descriptor's own overload builds the statement; this method passes its result on
             // unchanged.
-            var ret = p_descriptor.InicializacionParametroBd(p_parametroBd, decorable);
-            return ret;
+            return p_descriptor.InicializacionParametroBd(p_parametroBd, decorable);
         }
     }
 }

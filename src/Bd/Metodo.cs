@@ -228,7 +228,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd
         /// <summary>
         /// Información sobre el método que sobrecarga.
         /// </summary>
-        private MethodInfo methodInfo;
+        private MethodInfo metodoInfo;
 
         /// <summary>
         /// Método que sobrecarga (o utiliza, de otro modo) metodoInfo.
@@ -251,7 +251,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd
         /// every access.
         /// </summary>
         public MetodoSobrecargado(MethodInfo p_info, Metodo p_metodo) {
-            methodInfo = p_info;
+            metodoInfo = p_info;
             metodo = p_metodo;
         }
 
@@ -264,10 +264,10 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd
             // The method is defined first because DefineMethodOverride needs the resulting
             // MethodBuilder as the body of the mapping.
             MethodBuilder method = metodo.Generar(p_tipo);
-            // This maps the new method onto methodInfo, which must belong to a base class or
+            // This maps the new method onto metodoInfo, which must belong to a base class or
             // interface of the type. The body must be virtual, so the wrapped Metodo's attributes
             // need Virtual for CreateType to accept the mapping.
-            p_tipo.DefineMethodOverride(method, methodInfo);
+            p_tipo.DefineMethodOverride(method, metodoInfo);
             return method;
         }
     }

@@ -15,7 +15,7 @@ using Dalrazo.B2B.HtmlHelpers.Bd.Sentencias;
 namespace Dalrazo.B2B.HtmlHelpers.Bd
 {
     /// <summary>
-    /// Implementa las herramientas necesarias para reemprendimiento de pruebas dinámicas.
+    /// Implementa las herramientas necesarias para generar métodos dinámicos.
     /// </summary>
     internal class MetodoDinamico : IDecorable {
 
@@ -125,8 +125,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd
         public Delegate GenerarDelegado(Type p_tipo) {
             // CreateDelegate completes the method. p_tipo must match the method's signature, or
             // the call throws.
-            Delegate retorno = Generar().CreateDelegate(p_tipo);
-            return retorno;
+            return Generar().CreateDelegate(p_tipo);
         }
     }
 }

@@ -90,9 +90,9 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd
         public Tipo DefinirTipo(string p_nombre, TypeAttributes p_atributos, Type p_padre, Type[] p_interfaces, Action<System.Type> p_callback) {
             // p_callback is handed to the Tipo and later receives the finished runtime Type; it
             // may be null.
-            Tipo sr = new Tipo(this, p_nombre, p_atributos, p_padre, p_interfaces, p_callback);
-            tipos.Add(sr);
-            return sr;
+            Tipo tipo = new Tipo(this, p_nombre, p_atributos, p_padre, p_interfaces, p_callback);
+            tipos.Add(tipo);
+            return tipo;
         }
 
         /// <summary>

@@ -35,9 +35,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
 
         public static IExpresion ComoValorNet(this IExpresion p_valorBd, IDescriptorTipo p_descriptor)
         {
-            IExpresion resultado = p_descriptor.ComoValorNet(p_valorBd);
-
-            return resultado;
+            return p_descriptor.ComoValorNet(p_valorBd);
         }
 
         public static ValorIgual Igual(IExpresion p_primero, IExpresion p_segundo)
@@ -52,35 +50,17 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
 
         public static ValorInstanciaConstructor Instancia(Constructor p_constructor, params IExpresion[] p_parametros)
         {
-            System.Type[] tipos;
-
-            if (p_parametros == null)
-                tipos = System.Type.EmptyTypes;
-            else
-                tipos = p_parametros.Select(p_valor => p_valor.Tipo).ToArray();
-
             return new ValorInstanciaConstructor(p_parametros, p_constructor);
         }
 
         public static ValorInstanciaTipo Instancia(System.Type p_tipo, params IExpresion[] p_parametros)
         {
-            System.Type[] tipos;
-
-            if (p_parametros == null)
-                tipos = System.Type.EmptyTypes;
-            else
-                tipos = p_parametros.Select(p_valor => p_valor.Tipo).ToArray();
-
-            ConstructorInfo constructor = p_tipo.GetConstructor(tipos);
-
             return new ValorInstanciaTipo(p_parametros, p_tipo);
         }
 
         public static ValorLlamada Llamada(string p_nombre, System.Type p_tipo, params IExpresion[] p_parametros)
         {
-            var resultado = Llamada(null, p_nombre, p_tipo, p_parametros);
-
-            return resultado;
+            return Llamada(null, p_nombre, p_tipo, p_parametros);
         }
 
         public static ValorLlamada Llamada(this IExpresion p_enlace, string p_nombre, System.Type p_tipo, params IExpresion[] p_parametros)

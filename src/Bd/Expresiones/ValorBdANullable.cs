@@ -24,12 +24,12 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
         {
             valor.Obtener(p_codigo);
 
-            Label etiquetaNulo = p_codigo.DefineLabel();
+            Label etiquetaConValor = p_codigo.DefineLabel();
             Label etiquetaFin = p_codigo.DefineLabel();
 
             p_codigo.Emit(OpCodes.Ldsfld, typeof(DBNull).GetField("Value"));
             p_codigo.Emit(OpCodes.Ceq);
-            p_codigo.Emit(OpCodes.Brfalse, etiquetaNulo);
+            p_codigo.Emit(OpCodes.Brfalse, etiquetaConValor);
 
             LocalBuilder variable = p_codigo.DeclareLocal(typeof(T?));
 
@@ -39,7 +39,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
 
             p_codigo.Emit(OpCodes.Br, etiquetaFin);
 
-            p_codigo.MarkLabel(etiquetaNulo);
+            p_codigo.MarkLabel(etiquetaConValor);
 
             valor.Obtener(p_codigo);
             p_codigo.Emit(OpCodes.Call, metodoConversion);

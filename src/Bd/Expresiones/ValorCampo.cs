@@ -24,14 +24,14 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
         public void Obtener(ILGenerator p_codigo)
         {
             enlace.ObtenerDireccion(p_codigo);
-            p_codigo.Emit(OpCodes.Ldfld, (System.Reflection.FieldInfo)campo.builder);
+            p_codigo.Emit(OpCodes.Ldfld, campo.builder);
         }
 
         public void Establecer(IExpresion p_valor, ILGenerator p_codigo)
         {
             enlace.ObtenerDireccion(p_codigo);
             p_valor.Obtener(p_codigo);
-            p_codigo.Emit(OpCodes.Stfld, (System.Reflection.FieldInfo)campo.builder);
+            p_codigo.Emit(OpCodes.Stfld, campo.builder);
         }
 
         public void ObtenerDireccion(ILGenerator p_codigo)
@@ -40,7 +40,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
                 enlace.ObtenerDireccion(p_codigo);
             else
                 enlace.Obtener(p_codigo);
-            p_codigo.Emit(OpCodes.Ldflda, (System.Reflection.FieldInfo)campo.builder);
+            p_codigo.Emit(OpCodes.Ldflda, campo.builder);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
             foreach (var parametro in parametros)
                 parametro.Obtener(p_codigo);
 
-            p_codigo.Emit(OpCodes.Newobj, (System.Reflection.ConstructorInfo)constructor.builder);
+            p_codigo.Emit(OpCodes.Newobj, constructor.builder);
         }
     }
 }

@@ -21,23 +21,23 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Expresiones
         {
             valor.ObtenerDireccion(p_codigo);
 
-            Label labelInicio = p_codigo.DefineLabel();
-            Label labelFin = p_codigo.DefineLabel();
+            Label etiquetaConValor = p_codigo.DefineLabel();
+            Label etiquetaFin = p_codigo.DefineLabel();
 
             p_codigo.Emit(OpCodes.Dup);
             p_codigo.Emit(OpCodes.Call, typeof(T?).GetProperty("HasValue").GetGetMethod());
-            p_codigo.Emit(OpCodes.Brtrue_S, labelInicio);
+            p_codigo.Emit(OpCodes.Brtrue_S, etiquetaConValor);
 
             p_codigo.Emit(OpCodes.Pop);
             p_codigo.Emit(OpCodes.Ldsfld, typeof(DBNull).GetField("Value"));
-            p_codigo.Emit(OpCodes.Br_S, labelFin);
+            p_codigo.Emit(OpCodes.Br_S, etiquetaFin);
 
-            p_codigo.MarkLabel(labelInicio);
+            p_codigo.MarkLabel(etiquetaConValor);
             p_codigo.Emit(OpCodes.Call, typeof(T?).GetProperty("Value").GetGetMethod());
 
             p_codigo.Emit(OpCodes.Box, typeof(T));
 
-            p_codigo.MarkLabel(labelFin);
+            p_codigo.MarkLabel(etiquetaFin);
         }
     }
 }

@@ -47,18 +47,18 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Sentencias
         /// Generador de código.
         /// </param>
         public void Generar(ILGenerator p_codigo) {
-            Label isDbNull = p_codigo.DefineLabel();
-            Label end = p_codigo.DefineLabel();
+            Label etiquetaConValor = p_codigo.DefineLabel();
+            Label etiquetaFin = p_codigo.DefineLabel();
 
             // Dup keeps a copy of the value for the later call, and Ceq compares references with
             // the DBNull singleton, leaving 1 for DBNull and 0 otherwise.
             p_codigo.Emit(OpCodes.Dup);
             p_codigo.Emit(OpCodes.Ldsfld, typeof(DBNull).GetField("Value"));
             p_codigo.Emit(OpCodes.Ceq);
-            // Brfalse_S jumps to the label isDbNull when the value is not DBNull, so that label
+            // Brfalse_S jumps to etiquetaConValor when the value is not DBNull, so that label
             // marks the conversion path. Short branches are enough because the code in between is
             // only a few bytes.
-            p_codigo.Emit(OpCodes.Brfalse_S, isDbNull);
+            p_codigo.Emit(OpCodes.Brfalse_S, etiquetaConValor);
 
             // Si es un valor en blanco, nos cargamos el valor a convertir y cargamos un valor
             // nulo que inicializamos localmente.
@@ -69,15 +69,15 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Sentencias
             p_codigo.Emit(OpCodes.Ldloca, localValorNulo);
             p_codigo.Emit(OpCodes.Initobj, typeof(Nullable<T>));
             p_codigo.Emit(OpCodes.Ldloc, localValorNulo);
-            p_codigo.Emit(OpCodes.Br_S, end);
+            p_codigo.Emit(OpCodes.Br_S, etiquetaFin);
 
-            p_codigo.MarkLabel(isDbNull);
+            p_codigo.MarkLabel(etiquetaConValor);
             // The method is called with the object left on the stack, and it must return a T,
             // because its result goes straight into the Nullable<T>(T) constructor.
             p_codigo.Emit(OpCodes.Call, metodo);
             p_codigo.Emit(OpCodes.Newobj, typeof(Nullable<T>).GetConstructor(new Type[] { typeof(T) }));
 
-            p_codigo.MarkLabel(end);
+            p_codigo.MarkLabel(etiquetaFin);
             // Both paths arrive here with exactly one Nullable<T> on the stack.
         }
     }
