@@ -136,8 +136,8 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                  .ToArray();
       var v_estado = v_enumerador.DefinirCampo("estado_", typeof(int), FieldAttributes.Private);
 
-      var v_tipoCurrents = p_tipoResultado.GetGenericArguments()[0];
-      var v_current = v_enumerador.DefinirCampo("current_", v_tipoCurrents, FieldAttributes.Private);
+      var v_tipoElementos = p_tipoResultado.GetGenericArguments()[0];
+      var v_current = v_enumerador.DefinirCampo("current_", v_tipoElementos, FieldAttributes.Private);
 
       var v_comando = v_enumerador.DefinirCampo("command_", typeof(IDbCommand), FieldAttributes.Private);
       var v_dataReader = v_enumerador.DefinirCampo("dataReader_", typeof(IDataReader), FieldAttributes.Private);
@@ -182,7 +182,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                           System.Reflection.PropertyAttributes.None,
                                           new Metodo("get_Current",
                                                      MethodAttributes.Private | MethodAttributes.SpecialName | MethodAttributes.HideBySig | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.VtableLayoutMask,
-                                                     v_tipoCurrents,
+                                                     v_tipoElementos,
                                                      DefinicionParametroMetodo.ParametrosVacios,
                                                      p_this => Sentencia.Return(Expresion.Campo(p_this, v_current)))
                                               .Sobrecarga(v_tipoenumeradorGenerico.GetProperty("Current").GetGetMethod())));
@@ -247,7 +247,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                                                                             DescriptorTipo  = ObtenerDescriptor(p_tipos, p_parametro.ParameterType)
                                                                                           })
                                      .ToArray();
-      var v_propiedades_ = v_propiedades.Select((p_propiedad, p_indice) => new {
+      var v_columnas = v_propiedades.Select((p_propiedad, p_indice) => new {
                                                                                   DescriptorTipo = ObtenerDescriptor(p_tipos, p_propiedad.PropertyType),
                                                                                   Posicion = p_indice
                                                                                 })
@@ -325,7 +325,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                                                                                                                                                                  .ToArray())))),
                                                                                 Sentencia.Asignacion(Expresion.Campo(p_this, p_current),
                                                                                                      Expresion.Instancia(p_tipoElemento,
-                                                                                                                         v_propiedades_.Select(p_propiedad => Expresion.ComoValorNet(Expresion.Llamada(v_dataReader, "get_Item", typeof(IDataRecord), Expresion.Entero(p_propiedad.Posicion)), p_propiedad.DescriptorTipo))
+                                                                                                                         v_columnas.Select(p_propiedad => Expresion.ComoValorNet(Expresion.Llamada(v_dataReader, "get_Item", typeof(IDataRecord), Expresion.Entero(p_propiedad.Posicion)), p_propiedad.DescriptorTipo))
                                                                                                                                        .ToArray()))),
                                                                 Sentencia.Return(Expresion.Entero(1)));
                                        }));
@@ -337,15 +337,15 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                           Config p_config,
                                           Action<Type> p_callback) {
 
-      var v_tipoType_ArgumentsColeccion = p_tipoResultado.GetGenericArguments();
+      var v_interfacesElemento = p_tipoResultado.GetGenericArguments();
 
       var v_tipo = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Item",
                                         TypeAttributes.Sealed,
                                         typeof(object),
-                                        v_tipoType_ArgumentsColeccion,
+                                        v_interfacesElemento,
                                         p_callback);
 
-      var v_propiedades = v_tipoType_ArgumentsColeccion.SelectMany(p_tipoElemento => p_tipoElemento.GetProperties())
+      var v_propiedades = v_interfacesElemento.SelectMany(p_tipoElemento => p_tipoElemento.GetProperties())
                                                        .ToArray();
 
       var v_campos = v_propiedades.Select(p_propiedad => v_tipo.DefinirCampo("_" + p_propiedad.Name, 
@@ -434,8 +434,8 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                  .ToArray();
       var v_estado = v_enumerador.DefinirCampo("estado_", typeof(int), FieldAttributes.Private);
 
-      var v_tipoCurrents = p_tipoResultado.GetGenericArguments()[0];
-      var v_current = v_enumerador.DefinirCampo("current_", v_tipoCurrents, FieldAttributes.Private);
+      var v_tipoElementos = p_tipoResultado.GetGenericArguments()[0];
+      var v_current = v_enumerador.DefinirCampo("current_", v_tipoElementos, FieldAttributes.Private);
 
       var v_comando = v_enumerador.DefinirCampo("command_", typeof(IDbCommand), FieldAttributes.Private);
       var v_dataReader = v_enumerador.DefinirCampo("dataReader_", typeof(IDataReader), FieldAttributes.Private);
@@ -480,7 +480,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OleDb {
                                           System.Reflection.PropertyAttributes.None,
                                           new Metodo("get_Current",
                                                      MethodAttributes.Private | MethodAttributes.SpecialName | MethodAttributes.HideBySig | MethodAttributes.Final | MethodAttributes.Virtual | MethodAttributes.VtableLayoutMask,
-                                                     v_tipoCurrents,
+                                                     v_tipoElementos,
                                                      DefinicionParametroMetodo.ParametrosVacios,
                                                      p_this => Sentencia.Return(Expresion.Campo(p_this, v_current)))
                                               .Sobrecarga(v_tipoenumeradorGenerico.GetProperty("Current").GetGetMethod())));

@@ -74,8 +74,8 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
             Modulo v_modulo = v_ensamblado.DefinirModulo(p_tipoDelegado.Name + "_Modulo");
             MetodoDinamico v_metodoDinamico = null;
             CrearTipoElemento(v_modulo, p_tipoDelegado, p_tipoResultado, p_config,
-                getType: p_tipoElemento => CrearTipoEnumerador(p_tipos, v_modulo, p_nombreFuncion, p_tipoDelegado, p_parametros,
-                    p_tipoResultado, p_tipoElemento, p_config, getType: p_tipoEnumerador =>
+                p_callback: p_tipoElemento => CrearTipoEnumerador(p_tipos, v_modulo, p_nombreFuncion, p_tipoDelegado, p_parametros,
+                    p_tipoResultado, p_tipoElemento, p_config, p_callback: p_tipoEnumerador =>
                     {
                         IParametro[] v_parametros =
                            Enumerable.Empty<IParametro>()
@@ -97,12 +97,12 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
 
         private static void CrearTipoEnumerador(IDictionary<Type, IDescriptorTipo> p_tipos,
             Modulo p_modulo, string p_nombreFuncion, Type p_tipoDelegado, ParameterInfo[] p_parametros,
-            Type p_tipoResultado, Type p_tipoElemento, Funcion.Config p_config, Action<Type> getType)
+            Type p_tipoResultado, Type p_tipoElemento, Funcion.Config p_config, Action<Type> p_callback)
         {
             Type v_tipoEnumerator = typeof(IEnumerator<>).MakeGenericType(p_tipoResultado.GetGenericArguments());
             Type v_tipoEnumerable = typeof(IEnumerable<>).MakeGenericType(p_tipoResultado.GetGenericArguments());
             Type[] v_interfaces = { v_tipoEnumerator, typeof(IEnumerator), v_tipoEnumerable, typeof(IEnumerable), typeof(IDisposable) };
-            Tipo v_enumerador = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Enumerador", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.AutoClass, typeof(object), v_interfaces, getType);
+            Tipo v_enumerador = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Enumerador", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.AutoClass, typeof(object), v_interfaces, p_callback);
             Campo[] v_campos = p_parametros.Select(p_parametro => v_enumerador.DefinirCampo(p_parametro.Name + "_", p_parametro.ParameterType, FieldAttributes.Private)).ToArray();
             Campo v_estado = v_enumerador.DefinirCampo("estado_", typeof(System.Int32), FieldAttributes.Private);
             Type v_tipoElementos = p_tipoResultado.GetGenericArguments()[0];
@@ -187,7 +187,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
             Variable v_crono = new Variable(typeof(Stopwatch));
             PropertyInfo[] v_propiedades = p_tipoResultado.GetGenericArguments().SelectMany(p_interfazElemento => p_interfazElemento.GetProperties()).ToArray();
             Type v_tipoOracleParameter = Type.GetType("Oracle.ManagedDataAccess.Client.OracleParameter,Oracle.ManagedDataAccess");
-            Variable v_parametroDataReader = new Variable(v_tipoOracleParameter);
+            Variable v_parametroCursor = new Variable(v_tipoOracleParameter);
             var v_parametros = p_parametros.Skip(1).Zip(p_campos.Skip(1), (p_parametro, p_campo) => new
             {
                 Parametro = p_parametro,
@@ -196,7 +196,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                 Descriptor = ObtenerDescriptor(p_tipos, p_parametro.ParameterType)
             }).ToArray();
 
-            var v_propiedades_ = v_propiedades.Select((p_propiedad, p_indice)
+            var v_columnas = v_propiedades.Select((p_propiedad, p_indice)
                 => new
                 {
                     Descriptor = ObtenerDescriptor(p_tipos, p_propiedad.PropertyType),
@@ -256,20 +256,20 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                     Sentencia.Luego(
                     Sentencia.Luego(
                         Sentencia.Asignacion(p_parametro.ParametroBd, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand))),
-                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), (IExpresion)p_parametro.ParametroBd)
+                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), p_parametro.ParametroBd)
                     ),
                         DescriptorTipo.InicializacionParametroBd(p_parametro.Descriptor, p_parametro.ParametroBd, p_parametro.Parametro)
                     ),
                         Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd, "Value", typeof(IDataParameter)), p_parametro.Descriptor.ComoValorBd(Expresion.Campo(p_this, p_parametro.Campo)))
                     )).ToArray()
                     ),
-                        Sentencia.Asignacion(v_parametroDataReader, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand)))
+                        Sentencia.Asignacion(v_parametroCursor, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand)))
                     ),
-                        Sentencia.Asignacion(Expresion.Propiedad(v_parametroDataReader, "OracleDbType", v_tipoOracleParameter), Expresion.Entero(OracleDbTypeRefCursor))
+                        Sentencia.Asignacion(Expresion.Propiedad(v_parametroCursor, "OracleDbType", v_tipoOracleParameter), Expresion.Entero(OracleDbTypeRefCursor))
                     ),
-                        Sentencia.Asignacion(Expresion.Propiedad(v_parametroDataReader, "Direction", typeof(IDataParameter)), Expresion.Entero((int)ParameterDirection.Output))
+                        Sentencia.Asignacion(Expresion.Propiedad(v_parametroCursor, "Direction", typeof(IDataParameter)), Expresion.Entero((int)ParameterDirection.Output))
                     ),
-                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), (IExpresion)v_parametroDataReader)
+                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), v_parametroCursor)
                     ),
                         Sentencia.Asignacion(Expresion.Campo(p_this, p_comando), v_comando)
                     ),
@@ -278,12 +278,12 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                         Expresion.Texto(string.Format(">>> {0}({1})",
                             p_nombreFuncion,
                             string.Join(", ", p_parametros.Skip(1).Select((parameterInfo, index) => parameterInfo.IsDefined(typeof(OutAttribute), false) ? parameterInfo.Name : string.Format(ObtenerDescriptor(p_tipos, parameterInfo.ParameterType).FormatoLiteral, "{" + index + "}")).ToArray()))),
-                        Expresion.Array<object>(p_campos.Skip(1).Select(p_campo => (IExpresion)Expresion.ComoReferencia(Expresion.Campo(p_this, p_campo))).ToArray())))),
+                        Expresion.Array<object>(p_campos.Skip(1).Select(p_campo => Expresion.ComoReferencia(Expresion.Campo(p_this, p_campo))).ToArray())))),
                     !p_parametros.Skip(1).Any(), () => Sentencia.Llamada("WriteLine", typeof(Trace), Expresion.Texto(string.Format(">>> {0}()", p_nombreFuncion)))),
                     !p_config.Traza, () => Sentencia.Llamada("WriteLine", typeof(Trace), Expresion.Texto(">>> Sin trazas"))),
                         Sentencia.Llamada(v_comando, "ExecuteNonQuery", typeof(IDbCommand))
                     ),
-                        Sentencia.Asignacion(v_oracleCursor, Expresion.Propiedad(v_parametroDataReader, "Value", typeof(IDataParameter)))
+                        Sentencia.Asignacion(v_oracleCursor, Expresion.Propiedad(v_parametroCursor, "Value", typeof(IDataParameter)))
                     ),
                         Sentencia.Asignacion(Expresion.Campo(p_this, p_oracleRefCursor), v_oracleCursor)
                     ),
@@ -311,7 +311,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                 Expresion.Propiedad("InvariantCulture", typeof(CultureInfo)),
                 Expresion.Texto(string.Format("    {0}", string.Join("\t", v_propiedades.Select((propertyInfo, index) => "{" + index + "}").ToArray()))),
                 Expresion.Array<object>(v_propiedades.Select((propertyInfo, index) => (IExpresion)Expresion.Llamada(v_dataReader, "get_Item", typeof(IDataRecord), Expresion.Entero(index))).ToArray())))),
-                Sentencia.Asignacion(Expresion.Campo(p_this, p_current), Expresion.Instancia(p_tipoElemento, v_propiedades_.Select(p_propiedad => (IExpresion)
+                Sentencia.Asignacion(Expresion.Campo(p_this, p_current), Expresion.Instancia(p_tipoElemento, v_columnas.Select(p_propiedad =>
                     Expresion.ComoValorNet(Expresion.Llamada(v_dataReader, "get_Item", typeof(IDataRecord), Expresion.Entero(p_propiedad.Posicion)), p_propiedad.Descriptor)
                 ).ToArray()))
             ),
@@ -330,8 +330,8 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
             Modulo v_modulo = v_ensamblado.DefinirModulo(p_tipoDelegado.Name + "_Modulo");
             MetodoDinamico v_metodoDinamico = null;
             CrearTipoElemento(v_modulo, p_tipoDelegado, p_tipoResultado, p_config,
-                getType: p_tipoElemento => CrearTipoEnumeradorSql(p_tipos, v_modulo, v_nombreFuncion, p_tipoDelegado, p_parametros,
-                    p_tipoResultado, p_tipoElemento, p_config, getType: p_tipoEnumerador =>
+                p_callback: p_tipoElemento => CrearTipoEnumeradorSql(p_tipos, v_modulo, v_nombreFuncion, p_tipoDelegado, p_parametros,
+                    p_tipoResultado, p_tipoElemento, p_config, p_callback: p_tipoEnumerador =>
                     {
                         IParametro[] v_parametros =
                            Enumerable.Empty<IParametro>()
@@ -353,12 +353,12 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
 
         private static void CrearTipoEnumeradorSql(IDictionary<Type, IDescriptorTipo> p_tipos,
             Modulo p_modulo, string p_nombreFuncion, Type p_tipoDelegado, ParameterInfo[] p_parametros,
-            Type p_tipoResultado, Type p_tipoElemento, Funcion.Config p_config, Action<Type> getType)
+            Type p_tipoResultado, Type p_tipoElemento, Funcion.Config p_config, Action<Type> p_callback)
         {
             Type v_tipoEnumerator = typeof(IEnumerator<>).MakeGenericType(p_tipoResultado.GetGenericArguments());
             Type v_tipoEnumerable = typeof(IEnumerable<>).MakeGenericType(p_tipoResultado.GetGenericArguments());
             Type[] v_interfaces = { v_tipoEnumerator, typeof(IEnumerator), v_tipoEnumerable, typeof(IEnumerable), typeof(IDisposable) };
-            Tipo v_enumerador = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Enumerador", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.AutoClass, typeof(object), v_interfaces, getType);
+            Tipo v_enumerador = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Enumerador", TypeAttributes.Public | TypeAttributes.Sealed | TypeAttributes.AutoClass, typeof(object), v_interfaces, p_callback);
             Campo[] v_campos = p_parametros.Select(p_parametro => v_enumerador.DefinirCampo(p_parametro.Name + "_", p_parametro.ParameterType, FieldAttributes.Private)).ToArray();
             Campo v_estado = v_enumerador.DefinirCampo("estado_", typeof(System.Int32), FieldAttributes.Private);
             Type v_tipoElementos = p_tipoResultado.GetGenericArguments()[0];
@@ -486,7 +486,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                     Sentencia.Luego(
                     Sentencia.Luego(
                         Sentencia.Asignacion(p_parametro.ParametroBd, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand))),
-                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), (IExpresion)p_parametro.ParametroBd)
+                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), p_parametro.ParametroBd)
                     ),
                         Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd, "ParameterName", typeof(IDataParameter)), Expresion.Texto(p_parametro.Parametro.Name))
                     ),
@@ -504,7 +504,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                         Expresion.Texto(string.Format(">>> {0}({1})",
                             p_nombreFuncion,
                             string.Join(", ", p_parametros.Skip(1).Select((parameterInfo, index) => parameterInfo.IsDefined(typeof(OutAttribute), false) ? parameterInfo.Name : string.Format(ObtenerDescriptor(p_tipos, parameterInfo.ParameterType).FormatoLiteral, "{" + index + "}")).ToArray()))),
-                        Expresion.Array<object>(p_campos.Skip(1).Select(p_campo => (IExpresion)Expresion.ComoReferencia(Expresion.Campo(p_this, p_campo))).ToArray())))),
+                        Expresion.Array<object>(p_campos.Skip(1).Select(p_campo => Expresion.ComoReferencia(Expresion.Campo(p_this, p_campo))).ToArray())))),
                     !p_parametros.Skip(1).Any(), () => Sentencia.Llamada("WriteLine", typeof(Trace), Expresion.Texto(string.Format(">>> {0}()", p_nombreFuncion)))),
                         Sentencia.Asignacion(v_dataReader, Expresion.Llamada(v_comando, "ExecuteReader", typeof(IDbCommand)))
                     ),
@@ -538,7 +538,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                 {
                     Descriptor = ObtenerDescriptor(p_tipos, p_propiedad.PropertyType),
                     Posicion = p_indice
-                }).Select(p_propiedad => (IExpresion)
+                }).Select(p_propiedad =>
                     Expresion.ComoValorNet(Expresion.Llamada(v_dataReader, "get_Item", typeof(IDataRecord), Expresion.Entero(p_propiedad.Posicion)), p_propiedad.Descriptor)
                 ).ToArray()))),
             p_tipoResultado == typeof(IEnumerable<Funcion.IProxyDataRecord>), () => Sentencia.Asignacion(Expresion.Campo(p_this, p_current), Expresion.Instancia(p_tipoElemento, new IExpresion[] { v_dataReader }))),
@@ -627,7 +627,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                     Sentencia.Luego(
                     Sentencia.Luego(
                         Sentencia.Asignacion(v_parametroResultado, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand))),
-                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), (IExpresion)v_parametroResultado)
+                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), v_parametroResultado)
                     ),
                         DescriptorTipo.InicializacionParametroBd(v_descriptorResultado, v_parametroResultado, p_metodo.ReturnParameter)
                     ),
@@ -639,7 +639,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                     Sentencia.Luego(
                     Sentencia.Luego(
                         Sentencia.Asignacion(p_parametro.ParametroBd, Expresion.Llamada(v_comando, "CreateParameter", typeof(IDbCommand))),
-                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), (IExpresion)p_parametro.ParametroBd)
+                        Sentencia.Llamada(v_coleccionParametros, "Add", typeof(IList), p_parametro.ParametroBd)
                     ),
                         Sentencia.Asignacion(Expresion.Propiedad(p_parametro.ParametroBd, "ParameterName", typeof(IDataParameter)), Expresion.Texto(p_parametro.Parametro.Nombre))
                     ),
@@ -710,11 +710,11 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
             }
         }
 
-        private static void CrearTipoElemento(Modulo p_modulo, Type p_tipoDelegado, Type p_tipoResultado, Funcion.Config p_config, Action<Type> getType)
+        private static void CrearTipoElemento(Modulo p_modulo, Type p_tipoDelegado, Type p_tipoResultado, Funcion.Config p_config, Action<Type> p_callback)
         {
-            Type[] v_tipoElemento = p_tipoResultado.GetGenericArguments();
-            Tipo v_tipo = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Item", TypeAttributes.Sealed, typeof(object), v_tipoElemento, getType);
-            PropertyInfo[] v_propiedades = v_tipoElemento.SelectMany(p_tipoElemento => p_tipoElemento.GetProperties()).ToArray();
+            Type[] v_interfacesElemento = p_tipoResultado.GetGenericArguments();
+            Tipo v_tipo = p_modulo.DefinirTipo(p_tipoDelegado.Name + "_Item", TypeAttributes.Sealed, typeof(object), v_interfacesElemento, p_callback);
+            PropertyInfo[] v_propiedades = v_interfacesElemento.SelectMany(p_tipoElemento => p_tipoElemento.GetProperties()).ToArray();
             Campo[] v_campos = v_propiedades.Select(p_propiedad => v_tipo.DefinirCampo("_" + p_propiedad.Name, p_propiedad.PropertyType, FieldAttributes.Private)).ToArray();
             v_tipo.Insertar(new Constructor(
                 MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.HideBySig | MethodAttributes.SpecialName | MethodAttributes.RTSpecialName, CallingConventions.HasThis, v_tipo.builder, v_propiedades.Select(p_propiedad => p_propiedad.PropertyType).ToArray(),
@@ -724,7 +724,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
                         Sentencia.Nop(),
                         v_campos.Select((p_campo, p_indice) => new
                         {
-                            Parametro = Expresion.Parametro(p_indice + 1, p_campo.Nombre, p_campo.Tipo, Direccion.Entrada, (IDecorable)null),
+                            Parametro = Expresion.Parametro(p_indice + 1, p_campo.Nombre, p_campo.Tipo, Direccion.Entrada, null),
                             Campo = Expresion.Campo(p_this, p_campo)
                         }).Select(p_par => Sentencia.Asignacion(p_par.Campo, p_par.Parametro))
                     ),

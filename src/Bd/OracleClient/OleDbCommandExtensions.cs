@@ -15,7 +15,7 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.OracleClient
 
             command.CommandText = Regex.Replace(command.CommandText, @"(@\w*)", match =>
             {
-                var param = command.Parameters.OfType<IDbDataParameter>().FirstOrDefault(a => "@" + a.ParameterName == match.Groups[1].Value);
+                var param = command.Parameters.OfType<IDbDataParameter>().FirstOrDefault(existing => "@" + existing.ParameterName == match.Groups[1].Value);
                 if (param != null)
                 {
                     var position = newParameters.Count;

@@ -24,14 +24,14 @@ namespace Dalrazo.B2B.HtmlHelpers.Bd.Msdaora.Descriptores
                     Expresion.Entero((int)DbType.Object)
                 );
 
-            var tamaño = p_decorable.ObtenerAtributo<SizeAttribute>();
+            var atributoTamano = p_decorable.ObtenerAtributo<SizeAttribute>();
 
-            if (tamaño != null)
+            if (atributoTamano != null)
             {
                 inicializacion = inicializacion.Luego(
                     Sentencia.Asignacion(
                         Expresion.Propiedad(p_parametroBd, "Size", typeof(IDbDataParameter)),
-                        Expresion.Entero(tamaño.StringLength)
+                        Expresion.Entero(atributoTamano.StringLength)
                     )
                 );
             }
